@@ -1,0 +1,12 @@
+namespace CostStandardMgr.CheckData
+{
+    using CostStandardMgr.FormatData;
+    using PengeSoft.Core;
+
+    /// <summary>
+    /// Adds no members; all checking comes from StandardDataCheckBase.
+    /// </summary>
+    internal class StandardDataCheck_GB : StandardDataCheckBase
+    {
+    }
+}
