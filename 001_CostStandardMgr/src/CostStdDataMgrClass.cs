@@ -1,11 +1,9 @@
 using CostStandardMgr.FormatData;
-using SyteVik.Data;
 using System.IO;
 using CostStandardMgr;
 using CostStandardMgr.FormatData;
 using SyteVik.FormatSjDocData;
 using CostStandardMgr.CheckData;
-using System.Data.Odbc;
 
 namespace CostStandardMgr
 {

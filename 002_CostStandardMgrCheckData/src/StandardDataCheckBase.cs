@@ -578,9 +578,9 @@ namespace CostStandardMgr.CheckData
         for (int i = 0; i < jjb.Count; i++)
         {
             uQdDeData recData = jjb[i] as uQdDeData;
-            switch ((QdType)recData.Qdtype)
+            switch ((_Qdtype)recData.Qdtype)
             {
-                case QdType.QD:
+                case _Qdtype.Qdtype_qd:
                     uCheckResultData resultData = CheckDataExists(_CheckResultList, 101, checkType);
                     // A check runs when its configured Condition is empty or lists the current
                     // calculation type in a comma-separated list, for example "招标控制价,投标报价".
@@ -628,7 +628,7 @@ namespace CostStandardMgr.CheckData
                     CheckFormatData_Fbfxqd_Qdnryl(recData, doc, jjb, checkType, resultData);
                     break;
 
-                case QdType.DE:
+                case _Qdtype.Qdtype_de:
                     if (_CheckQdzc)
                     {
                         // Looks up the QD record that owns this DE record so that findings can be
@@ -1175,14 +1175,14 @@ namespace CostStandardMgr.CheckData
     /// Walks up the parent documents until one holds ZHDJJSB, so a unit-price table defined higher
     /// in the hierarchy applies to the documents below it. Returns null when no ancestor has one.
     /// </summary>
-    private ComprehensiveUnitPriceTable GetZhdjjsb(uDataDoc doc)
+    private uZhdjjsbDataTbl GetZhdjjsb(uDataDoc doc)
     {
-        ComprehensiveUnitPriceTable result = null;
+        uZhdjjsbDataTbl result = null;
         while (doc != null)
         {
             if (doc.TableExists("ZHDJJSB"))
             {
-                result = doc.TableByName("ZHDJJSB") as ComprehensiveUnitPriceTable;
+                result = doc.TableByName("ZHDJJSB") as uZhdjjsbDataTbl;
                 break;
             }
             else
@@ -1198,7 +1198,7 @@ namespace CostStandardMgr.CheckData
     {
         if (!string.IsNullOrEmpty(deData.Djjsbid))
         {
-            ComprehensiveUnitPriceTable djjsbTbl = GetZhdjjsb(doc);
+            uZhdjjsbDataTbl djjsbTbl = GetZhdjjsb(doc);
             // A missing unit-price table means there is nothing to compare with, so nothing is
             // reported. Only an ID that is absent from an existing table is flagged.
             if (djjsbTbl != null && djjsbTbl.GetZhdjjsbDataById(deData.Djjsbid) == null)
@@ -3092,16 +3092,16 @@ namespace CostStandardMgr.CheckData
             if (doc.TableExists("ZHDJJSB"))
             {
                 uCheckResultData schResult = null;
-                ComprehensiveUnitPriceTable tbl = doc.TableByName("ZHDJJSB") as ComprehensiveUnitPriceTable;
+                uZhdjjsbDataTbl tbl = doc.TableByName("ZHDJJSB") as uZhdjjsbDataTbl;
                 for (int j = 0; j < tbl.Count; j++)
                 {
-                    ComprehensiveUnitPriceData recData = tbl[j] as ComprehensiveUnitPriceData;
+                    uZhdjjsbData recData = tbl[j] as uZhdjjsbData;
                     // Each unit-price table record has its own variable scope, built from the
                     // FyVar values in its fee lines.
                     ownerDic = GetOwnerTblDic(recData.Fymx);
                     for (int k = 0; k < recData.Fymx.Count; k++)
                     {
-                        ComprehensiveFeeData mxData = recData.Fymx[k] as ComprehensiveFeeData;
+                        uZhdjjsbFyData mxData = recData.Fymx[k] as uZhdjjsbFyData;
                         if (_CheckFybl)
                         {
                             schResult = CheckDataExists(_CheckResultList, 801, checkType);
@@ -3141,8 +3141,8 @@ namespace CostStandardMgr.CheckData
     /// <summary>
     /// 计算表费用变量有误（非空） 
     /// </summary>
-    private void CheckFormatData_Zhdjjs_fyblyc(ComprehensiveFeeData mxData, ComprehensiveUnitPriceData recData,
-        ComprehensiveUnitPriceTable tbl, uDataDoc doc, uCheckTypeData checkType, uCheckResultData xmResult, uDictionary fyblDic, uDictionary ownerDic)
+    private void CheckFormatData_Zhdjjs_fyblyc(uZhdjjsbFyData mxData, uZhdjjsbData recData,
+        uZhdjjsbDataTbl tbl, uDataDoc doc, uCheckTypeData checkType, uCheckResultData xmResult, uDictionary fyblDic, uDictionary ownerDic)
     {
         if (!string.IsNullOrEmpty(mxData.Gs))
         {
@@ -3218,8 +3218,8 @@ namespace CostStandardMgr.CheckData
     /// <summary>
     /// 费用类别有误（非已知） 
     /// </summary>
-    private void CheckFormatData_Zhdjjs_fylbyc(ComprehensiveFeeData mxData, ComprehensiveUnitPriceData recData,
-        ComprehensiveUnitPriceTable tbl, uDataDoc doc, uCheckTypeData checkType, uCheckResultData xmResult, uDictionary fylbDic)
+    private void CheckFormatData_Zhdjjs_fylbyc(uZhdjjsbFyData mxData, uZhdjjsbData recData,
+        uZhdjjsbDataTbl tbl, uDataDoc doc, uCheckTypeData checkType, uCheckResultData xmResult, uDictionary fylbDic)
     {
         if (!string.IsNullOrEmpty(mxData.Fylb))
         {
@@ -3256,7 +3256,7 @@ namespace CostStandardMgr.CheckData
         uDictionary ret = new uDictionary();
         for (int j = 0; j < fymx.Count; j++)
         {
-            ComprehensiveFeeData dwfymx_rec = fymx[j] as ComprehensiveFeeData;
+            uZhdjjsbFyData dwfymx_rec = fymx[j] as uZhdjjsbFyData;
             if (!string.IsNullOrEmpty(dwfymx_rec.FyVar))
             {
                 if (ret.FindKey(dwfymx_rec.FyVar) == null)

@@ -1,6 +1,5 @@
 using System;
 using CostStandardMgr.FormatData;
-using PengeSoft.Core;
 
 namespace CostStandardMgr.CheckData
 {

@@ -1,6 +1,5 @@
 using CostStandardMgr.FormatData;
 using PengeSoft.Data;
-using PengeSoft.Util;
 using System;
 using System.Linq;
 
@@ -152,13 +151,13 @@ namespace CostStandardMgr.CheckData
             uClDataTbl clTbl = doc.TableByName("CLB") as uClDataTbl;
             if (clTbl != null)
             {
-                // The QdType cast goes through int, so Qdtype must be convertible to int. Rows of
+                // The _Qdtype cast goes through int, so Qdtype must be convertible to int. Rows of
                 // any other type, such as bill items, are skipped.
                 for (int i = 0; i < qdTbl.Count; i++)
                 {
                     uQdDeData recData = qdTbl[i] as uQdDeData;
 
-                    if (((QdType)(int)recData.Qdtype) != QdType.DWX)
+                    if (((_Qdtype)(int)recData.Qdtype) != _Qdtype.Qdtype_de)
                     {
                         continue;
                     }

@@ -2,7 +2,6 @@ using CostStandardMgr.FormatData;
 using PengeSoft.Data;
 using System;
 using System.Linq;
-using PengeSoft.CS;
 
 namespace CostStandardMgr.CheckData
 {
@@ -1172,8 +1171,8 @@ namespace CostStandardMgr.CheckData
 
                 // Qdtype is cast to the enum, so only rows of the bill-item kind are checked and
                 // heading rows are ignored.
-                QdType l_Qdtype = (QdType)l_Data.Qdtype;
-                if (l_Qdtype != QdType.分部分项工程)
+                _Qdtype l_Qdtype = (_Qdtype)l_Data.Qdtype;
+                if (l_Qdtype != _Qdtype.Qdtype_qd)
                     continue;
 
                 // A price limit of exactly 0 is treated as missing, so a deliberate zero limit is

@@ -1,7 +1,6 @@
 namespace CostStandardMgr.CheckData
 {
     using CostStandardMgr.FormatData;
-    using PengeSoft.Core;
 
     /// <summary>
     /// Adds no members; all checking comes from StandardDataCheckBase.

@@ -259,10 +259,10 @@ namespace CostStandardMgr.CheckData
                 for (var ii = 0; ii < tbl.Count; ii++)
                 {
                     uQdDeData qddede = tbl[ii] as uQdDeData;
-                    QdType qdtype0 = (QdType)qddede.Qdtype;
+                    _Qdtype qdtype0 = (_Qdtype)qddede.Qdtype;
                     // Only quota rows (qddedm) carry material details (Clmx) that are checked
                     // here; bill items and other row kinds are skipped.
-                    if (qdtype0 != QdType.qddedm) continue;
+                    if (qdtype0 != _Qdtype.Qdtype_de) continue;
                     for (var jj = 0; jj < qddede.Clmx.Count; jj++)
                     {
                         uDeClData decl = qddede.Clmx[jj] as uDeClData;
@@ -279,7 +279,7 @@ namespace CostStandardMgr.CheckData
                             // is one. A quota with no parent is grouped under itself. Grouping
                             // nodes are matched by the concatenated quota number and name, so two
                             // items with the same Deh+Xmmc share one node.
-                            uQdDeData parentQddede0 = tbl.GetParentRec(qddede, (int)QdType.qdxm);
+                            uQdDeData parentQddede0 = tbl.GetParentRec(qddede, (int)_Qdtype.Qdtype_qd);
                             uCheckResultData docResult = xmResult;
                             if (parentQddede0 != null)
                             {

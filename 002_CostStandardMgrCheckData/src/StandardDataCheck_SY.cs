@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyteVik.Data;
 using CostStandardMgr.FormatData;
 
 namespace CostStandardMgr.CheckData
@@ -586,7 +585,7 @@ namespace CostStandardMgr.CheckData
                     // counted twice.
                     if (rec is uQdDeData)
                     {
-                        if (!(tbl as uQDDeDataTbl).HasQdChild((rec as uQdDeData), QdType.措施项目清单) && (rec as uQdDeData).Qdtype == QdType.措施项目清单)
+                        if (!(tbl as uQDDeDataTbl).HasQdChild((rec as uQdDeData), _Qdtype.Qdtype_qd) && (rec as uQdDeData).Qdtype == (int)_Qdtype.Qdtype_qd)
                             envalue += (rec as uQdDeData).Hj;
                     }
                     else
@@ -617,7 +616,7 @@ namespace CostStandardMgr.CheckData
                     {
                         if (rec is uQdDeData)
                         {
-                            if ((rec as uQdDeData).Qdtype == QdType.措施项目清单 && fylbs.Contains((rec as uQdDeData).Fylb))
+                            if ((rec as uQdDeData).Qdtype == (int)_Qdtype.Qdtype_qd && fylbs.Contains((rec as uQdDeData).Fylb))
                                 envalue += (rec as uQdDeData).Hj;
                         }
 

@@ -477,7 +477,7 @@ namespace CostStandardMgr.CheckData
         /// Childs, and returns it. The caller can then set fields not covered here, such as Tag,
         /// ErrorSl or Severity.
         /// </summary>
-        public uCheckResultData AddChildData(string ADocName, string ADocId, string ATblName, string ATblId, string ARecName, string ARecId, string APRecId, string AXmName, string ASm, int AIdx, int APIdx)
+        public uCheckResultData AddChildData(string ADocName, string ADocId, string ATblName, string ATblId, string ARecName, string ARecId, string APRecId, string AXmName, string ASm, int AIdx = 0, int APIdx = 0)
         {
             uCheckResultData rs = new uCheckResultData();
             rs.DocName = ADocName;

@@ -786,7 +786,7 @@ namespace CostStandardMgr.FormatData
         /// The new row goes one level under pRec, or at level 1 when there is no parent. It is
         /// added at the end of the list, so the caller must append rows in tree order.
         /// </summary>
-        public uPrjInfoData AppendGcxxRec(string code, string name, string value, DataList list, uPrjInfoData pRec)
+        public uPrjInfoData AppendGcxxRec(string code, string name, string value, DataList list, uPrjInfoData pRec = null)
         {
             uPrjInfoData d = new uPrjInfoData();
             if (pRec != null)
@@ -803,7 +803,7 @@ namespace CostStandardMgr.FormatData
         /// Adds nothing and returns null when the xpath matches nothing. DValue is set only when
         /// the match is an attribute; an element match gives a heading row with its node name.
         /// </summary>
-        public uPrjInfoData AppendGcxxRecByXpath(XmlElement node, string xpath, DataList list, uPrjInfoData pRec)
+        public uPrjInfoData AppendGcxxRecByXpath(XmlElement node, string xpath, DataList list, uPrjInfoData pRec = null)
         {
             uPrjInfoData d = null;
             XmlNode sNode = node.SelectSingleNode(xpath);
@@ -821,7 +821,7 @@ namespace CostStandardMgr.FormatData
             return d;
         }
 
-        public uPrjInfoData AppendGcxxRecByXpath(XmlElement node, string xpath, string name, DataList list, uPrjInfoData pRec)
+        public uPrjInfoData AppendGcxxRecByXpath(XmlElement node, string xpath, string name, DataList list, uPrjInfoData pRec = null)
         {
             uPrjInfoData d = null;
             XmlNode sNode = node.SelectSingleNode(xpath);
@@ -844,7 +844,7 @@ namespace CostStandardMgr.FormatData
         /// Adds a heading row for the matched node, then one child row per attribute at the next
         /// level down.
         /// </summary>
-        public void AppendNodeAttrsToGcxx(XmlElement node, string xpath, DataList list, uPrjInfoData pRec)
+        public void AppendNodeAttrsToGcxx(XmlElement node, string xpath, DataList list, uPrjInfoData pRec = null)
         {
             XmlNode tNode = node.SelectSingleNode(xpath);
             if (tNode != null)
@@ -876,7 +876,7 @@ namespace CostStandardMgr.FormatData
         /// into that element. Elements named in exclude are skipped along with their whole subtree.
         /// Text and comment nodes are ignored.
         /// </summary>
-        public void AppendNodeAttrsToGcxx(XmlElement node, DataList list, uPrjInfoData pRec, bool incSubNode, string[] exclude)
+        public void AppendNodeAttrsToGcxx(XmlElement node, DataList list, uPrjInfoData pRec, bool incSubNode, params string[] exclude)
         {
             foreach (XmlNode c in node.Attributes)
             {
@@ -912,7 +912,7 @@ namespace CostStandardMgr.FormatData
         /// Je stays 0 when the match is an element or when the attribute text does not parse as a
         /// number.
         /// </summary>
-        public uFyData AppendGchzRecByXpath(XmlElement node, string xpath, DataList list, uFyData pRec)
+        public uFyData AppendGchzRecByXpath(XmlElement node, string xpath, DataList list, uFyData pRec = null)
         {
             uFyData fd = null;
             XmlNode sNode = node.SelectSingleNode(xpath);

@@ -1,4 +1,3 @@
-using PengeSoft.SjObjSpace;
 namespace CostStandardMgr.FormatData
 {
     public interface StandardDataFormatInf

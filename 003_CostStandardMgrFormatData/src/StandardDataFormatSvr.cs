@@ -1,6 +1,4 @@
 using System;
-using PengeSoft.Core;
-using CostStandardMgr.Model;
 
 
 namespace CostStandardMgr.FormatData

@@ -5,7 +5,6 @@ using System.Xml;
 using PengeSoft.Storage;
 using System.IO;
 using PengeSoft.Data;
-using PengeSoft.IO;
 
 namespace CostStandardMgr.FormatData
 {

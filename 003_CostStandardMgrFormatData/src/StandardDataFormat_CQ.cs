@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using PengeSoft.Data;
-using PengeSoft.Core;
 using System.IO;
 
 namespace CostStandardMgr.FormatData

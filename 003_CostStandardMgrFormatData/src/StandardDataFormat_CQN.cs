@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml;
 using PengeSoft.Data;
-using PengeSoft.Text;
 
 namespace CostStandardMgr.FormatData
 {

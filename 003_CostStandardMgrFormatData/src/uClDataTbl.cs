@@ -1,6 +1,5 @@
 using System;
 using PengeSoft.Data;
-using PengeSoft.Core;
 
 namespace CostStandardMgr.FormatData
 {

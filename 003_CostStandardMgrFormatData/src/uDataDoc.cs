@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using PengeSoft.Data;
-using PengeSoft.Core;
 using System.IO;
 using System.Xml;
 

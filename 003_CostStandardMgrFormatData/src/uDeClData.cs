@@ -1,7 +1,6 @@
 using PengeSoft.Data;
 using System.Xml;
 using System.IO;
-using PengeSoft.Core;
 
 namespace CostStandardMgr.FormatData
 {

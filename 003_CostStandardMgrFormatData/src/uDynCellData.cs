@@ -1,7 +1,6 @@
 using PengeSoft.Data;
 using System.IO;
 using System.Xml;
-using PengeSoft.Core;
 
 namespace CostStandardMgr.FormatData
 {

@@ -1,5 +1,4 @@
 using PengeSoft.Data;
-using PengeSoft.Core;
 
 namespace CostStandardMgr.FormatData
 {

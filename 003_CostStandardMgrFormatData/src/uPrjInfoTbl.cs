@@ -6,8 +6,6 @@ using System.IO;
 using System.Xml;
 
 using PengeSoft.Data;
-using PengeSoft.PAS;
-using CostStandardMgr.Data;
 
 namespace CostStandardMgr.FormatData
 {

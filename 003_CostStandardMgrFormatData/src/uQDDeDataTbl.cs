@@ -147,20 +147,20 @@ namespace CostStandardMgr.FormatData
         }
 
         /// <summary>
-        /// Only QdTp rows are rebuilt. Childs is cleared first and refilled with clones of the run
-        /// of De rows directly after rec. The first non-De row ends the run. The return value is
+        /// Only Qdtype_qd rows are rebuilt. Childs is cleared first and refilled with clones of the run
+        /// of Qdtype_de rows directly after rec. The first non-Qdtype_de row ends the run. The return value is
         /// always false.
         /// </summary>
         public bool ReformQdChilds(uQdDeData rec)
         {
             bool flag = false;
-            if (rec.Qdtype == (int)_Qdtype.QdTp)
+            if (rec.Qdtype == (int)_Qdtype.Qdtype_qd)
             {
                 rec.Childs.Clear();
                 for (int i = this.IndexOf(rec) + 1; i < this.Count; i++)
                 {
                     uQdDeData crec = this.GetItems(i) as uQdDeData;
-                    if (crec.Qdtype == (int)_Qdtype.De)
+                    if (crec.Qdtype == (int)_Qdtype.Qdtype_de)
                     {
                         rec.Childs.Add(crec.Clone());
                     }
@@ -171,14 +171,14 @@ namespace CostStandardMgr.FormatData
         }
 
         /// <summary>
-        /// Rebuilds rec.Clmx by merging the material entries of the De rows after rec, keyed by Dm.
+        /// Rebuilds rec.Clmx by merging the material entries of the Qdtype_de rows after rec, keyed by Dm.
         /// For example, Dm "A" with Xhl 1.5 in one row and 2 in another becomes one entry with Xhl
         /// 3.5. The return value is always false.
         /// </summary>
         public bool ReformQdClmxs(uQdDeData rec)
         {
             bool flag = false;
-            if (rec.Qdtype == (int)_Qdtype.QdTp)
+            if (rec.Qdtype == (int)_Qdtype.Qdtype_qd)
             {
                 // The clear is needed before summing, or a second call would add the usage on top
                 // of the old totals.
@@ -186,7 +186,7 @@ namespace CostStandardMgr.FormatData
                 for (int i = this.IndexOf(rec) + 1; i < this.Count; i++)
                 {
                     uQdDeData qdrec = this.GetItems(i) as uQdDeData;
-                    if (qdrec.Qdtype == (int)_Qdtype.De)
+                    if (qdrec.Qdtype == (int)_Qdtype.Qdtype_de)
                     {
                         foreach (uDeClData mxRec in qdrec.Clmx)
                         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PengeSoft.Data;
-using PengeSoft.Json;
 using PengeSoft.Storage;
 using System.IO;
 using System.Xml;
