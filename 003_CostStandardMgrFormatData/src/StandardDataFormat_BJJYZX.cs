@@ -787,7 +787,7 @@ namespace CostStandardMgr.FormatData
             {
                 uQdDeData newDeData = new uQdDeData();
                 newDeData.AssignFrom(qdRec);
-                pRec.Childs.Add(qdRec);
+                pRec.Childs.Add(newDeData);
             }
         }
 
