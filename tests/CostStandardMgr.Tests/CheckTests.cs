@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml;
 using CostStandardMgr.CheckData;
 using CostStandardMgr.FormatData;
 using Xunit;
@@ -27,7 +28,9 @@ namespace CostStandardMgr.Tests
                     return bytes == null ? null : CheckProjects.ReadResult(bytes);
                 default:
                     string path = TestData.TempFile(".xml");
-                    File.WriteAllText(path, sj.XMLText);
+                    XmlDocument xd = new XmlDocument();
+                    xd.LoadXml(sj.XMLText);
+                    xd.Save(path);
                     try
                     {
                         byte[] res = mgr.CheckFormatFileS(path, setFile, type, 0);
