@@ -1,4 +1,8 @@
+using System.IO;
+using System.Linq;
 using CostStandardMgr;
+using CostStandardMgr.CheckData;
+using CostStandardMgr.FormatData;
 using Xunit;
 
 namespace CostStandardMgr.Tests
@@ -11,6 +15,63 @@ namespace CostStandardMgr.Tests
         {
             CostStandardMgr_Interface mgr = new CostStdDataMgrClass();
             Assert.Equal(5, mgr.Add(2, 3));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FormatAndCheck_returns_the_project_then_the_findings(bool withCheckFile)
+        {
+            CostStandardMgr_Interface mgr = new CostStdDataMgrClass();
+            string fn = TestData.PathOf("GB/GB.xml");
+            byte[] bytes = withCheckFile
+                ? mgr.FormatAndCheckStandardFile(fn, CheckProjects.SetFile, TestData.PathOf("Check/DefaultCheckSet.xml"), 6, 0)
+                : mgr.FormatAndCheckStandardFile(fn, CheckProjects.SetFile, 6, 0);
+
+            MemoryStream stream = new MemoryStream(bytes);
+            uSjDataDoc sj = new uSjDataDoc();
+            sj.LoadFromStream(stream);
+            uCheckResultList result = new uCheckResultList();
+            result.LoadFromStream(stream);
+
+            Assert.Equal(stream.Length, stream.Position);
+            Assert.Equal("国标测试项目", sj.XmName);
+            Assert.Contains(sj.Cast<uDataDoc>(), d => d.GcTag == "DWGC" && d.TableExists("JJB"));
+            // The fee row of the input has no category, so 701 reports it.
+            Assert.Equal(1, CheckProjects.Check(result, 7, 701).ErrorSl);
+        }
+
+        [Fact]
+        public void Budget_file_is_read_as_xml_binary_and_file()
+        {
+            CostStandardMgr_Interface mgr = new CostStdDataMgrClass();
+            string fn = TestData.Zip("Yst");
+
+            string xml = mgr.FormatYstFile(fn, 0, 0);
+            Assert.Contains("XmName=\"重庆测试项目\"", xml);
+            Assert.Contains("Deh=\"010101001001\"", xml);
+
+            uSjDataDoc fromBytes = new uSjDataDoc();
+            fromBytes.LoadFromStream(new MemoryStream(mgr.FormatYstFileS(fn, 0, 0)));
+            Assert.Equal(xml, fromBytes.XMLText);
+
+            string target = TestData.TempFile(".bin");
+            Assert.Equal(0, mgr.FormatYstFileF(fn, 0, target, 0));
+            uSjDataDoc fromFile = new uSjDataDoc();
+            using (FileStream f = File.OpenRead(target)) fromFile.LoadFromStream(f);
+            Assert.Equal(xml, fromFile.XMLText);
+        }
+
+        [Fact]
+        public void Budget_file_that_is_no_storage_file_gives_nothing()
+        {
+            CostStandardMgr_Interface mgr = new CostStdDataMgrClass();
+            string notZip = TestData.PathOf("GB/GB.xml");
+            Assert.Null(mgr.FormatYstFile(notZip, 0, 0));
+            Assert.Null(mgr.FormatYstFileS(TestData.PathOf("missing.ysx"), 0, 0));
+            string target = TestData.TempFile(".bin");
+            Assert.Equal(-1, mgr.FormatYstFileF(notZip, 0, target, 0));
+            Assert.False(File.Exists(target));
         }
     }
 }
