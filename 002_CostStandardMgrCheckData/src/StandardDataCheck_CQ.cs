@@ -16,8 +16,7 @@ namespace CostStandardMgr.CheckData
             : base()
         {
 
-            uCheckSetData setData = _CheckSetList.GetChildDataByTag(101);
-            setData.Severity = "1";
+            // Check 101's severity is set in OnBeforeCheckSet: no check set exists yet here.
 
             _BmCfInSjDoc = true;
             _BmCfInCSB1 = true;
@@ -34,6 +33,8 @@ namespace CostStandardMgr.CheckData
         protected override void OnBeforeCheckSet()
         {
             base.OnBeforeCheckSet();
+            uCheckSetData setData = _CheckSetList.GetChildDataByTag(101);
+            setData.Severity = "1";
             if (_SjData != null)
             {
                 // Standard version 3.2 files skip the provisional-material code check.
