@@ -201,7 +201,7 @@ namespace CostStandardMgr.CheckData
                             str = string.Format("评审参数设置不含税，{0}费率应填写为0",rec.Name);
                         else 
                             str = string.Format("{0}费率与参数不一致",rec.Name);
-                        uCheckResultData crData = xmResult.AddChildData(doc.DocName, doc.DocID, tbl.HeadName, tbl.TableName, rec.Name, rec.RecID, "", string.Format("{0}费率与参数不一致", rec.Name), string.Format("[{0}-{1}-第{2}个]", doc.DocName, tbl.HeadName,tbl.IndexOf(rec) + 1), (tbl.IndexOf(rec) + 1));
+                        uCheckResultData crData = xmResult.AddChildData(doc.DocName, doc.DocID, tbl.HeadName, tbl.TableName, rec.Name, rec.RecID, "", str, string.Format("[{0}-{1}-第{2}个]", doc.DocName, tbl.HeadName,tbl.IndexOf(rec) + 1), (tbl.IndexOf(rec) + 1));
                         crData.Deep = 1;
                         crData.AddMxData("费率不正确", string.Format("税金费率不为{0}",_Jsfs), 8);
                     }
