@@ -10,27 +10,7 @@ namespace CostStandardMgr.Tests
     {
         private static XmlDocument Format(string folder, int type)
         {
-            CultureInfo saved = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            string zip = TestData.Zip(folder);
-            try
-            {
-                string xml = new CostStandardMgr.CostStdDataMgrClass().FormatStandardFile(zip, type, 0);
-                Assert.NotNull(xml);
-                XmlDocument doc = new XmlDocument();
-                doc.LoadXml(xml);
-                return doc;
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = saved;
-                try { File.Delete(zip); } catch (IOException) { }
-            }
-        }
-
-        private static double Num(XmlNode node, string xpath)
-        {
-            return double.Parse(node.SelectSingleNode(xpath).Value, CultureInfo.InvariantCulture);
+            return TestData.Format(TestData.Zip(folder), type);
         }
 
         [Theory]
@@ -43,11 +23,11 @@ namespace CostStandardMgr.Tests
             XmlNodeList bills = doc.SelectNodes("//FTable[@TableName='JJB']/Item[@Qdtype='2']");
             Assert.Equal(2, bills.Count);
             Assert.Equal("010101001001", bills[0].Attributes["Deh"].Value);
-            Assert.Equal(98.76, Num(bills[0], "@Gcl"));
-            Assert.Equal(45.5, Num(bills[1], "@Gcl"));
-            Assert.Equal(4.2, Num(doc, "//FTable[@TableName='JJB']/Item[@Qdtype='3']/Clmx/Item[@Dm='R001']/@Xhl"));
-            Assert.Equal(135.75, Num(doc, "//FTable[@TableName='CLB']/Item[@Dm='00010101']/@Ysj"));
-            Assert.Equal(1234.56, Num(doc, "//FTable[@TableName='FYB']/Item[@Name='分部分项工程费']/@Je"));
+            Assert.Equal(98.76, TestData.Num(bills[0], "@Gcl"));
+            Assert.Equal(45.5, TestData.Num(bills[1], "@Gcl"));
+            Assert.Equal(4.2, TestData.Num(doc, "//FTable[@TableName='JJB']/Item[@Qdtype='3']/Clmx/Item[@Dm='R001']/@Xhl"));
+            Assert.Equal(135.75, TestData.Num(doc, "//FTable[@TableName='CLB']/Item[@Dm='00010101']/@Ysj"));
+            Assert.Equal(1234.56, TestData.Num(doc, "//FTable[@TableName='FYB']/Item[@Name='分部分项工程费']/@Je"));
         }
 
         /// <summary>BillTable/Costs adds a first row (Qdtype 5) whose Hj is the FYB row of category 100201;
@@ -62,8 +42,8 @@ namespace CostStandardMgr.Tests
             Assert.Equal(4, rows.Count);
             Assert.Equal("5", rows[0].Attributes["Qdtype"].Value);
             Assert.Equal("分部分项合计行", rows[0].Attributes["Xmmc"].Value);
-            Assert.Equal(1234.56, Num(rows[0], "@Hj"));
-            Assert.Equal(300.5, Num(rows[0], "@Rghj"));
+            Assert.Equal(1234.56, TestData.Num(rows[0], "@Hj"));
+            Assert.Equal(300.5, TestData.Num(rows[0], "@Rghj"));
             Assert.Equal(new[] { "2", "3", "2" }, new[] { rows[1].Attributes["Deep"].Value, rows[2].Attributes["Deep"].Value, rows[3].Attributes["Deep"].Value });
             Assert.Equal(new[] { "1", "(1)", "2" }, new[] { rows[1].Attributes["Xh"].Value, rows[2].Attributes["Xh"].Value, rows[3].Attributes["Xh"].Value });
         }

@@ -17,11 +17,6 @@ namespace CostStandardMgr.Tests
             return dom;
         }
 
-        static double Num(XmlDocument dom, string xpath)
-        {
-            return double.Parse(dom.SelectSingleNode(xpath).Value, CultureInfo.InvariantCulture);
-        }
-
         /// <summary>The XML without the attributes that get a new GUID on every run.</summary>
         static string WithoutIds(string xml)
         {
@@ -36,21 +31,21 @@ namespace CostStandardMgr.Tests
         [InlineData(4, ".CJZ")]
         public void FormatStandardFile_CarriesInputValues(int type, string ext)
         {
-            var dom = Load(new CostStdDataMgrClass().FormatStandardFile(TestData.Zip("SC", ext), type, 0));
+            var dom = TestData.Format(TestData.Zip("SC", ext), type);
 
             Assert.Equal("测试住宅楼", dom.SelectSingleNode("/PsDataPacket/@XmName").Value);
             Assert.Equal("010101002001", dom.SelectSingleNode("//FTable[@TableName='JJB']/Item[@Qdtype='2'][2]/@Deh").Value);
-            Assert.Equal(50, Num(dom, "//FTable[@TableName='JJB']/Item[@Qdtype='2'][2]/@Gcl"));
+            Assert.Equal(50, TestData.Num(dom, "//FTable[@TableName='JJB']/Item[@Qdtype='2'][2]/@Gcl"));
             Assert.Equal("AA0001", dom.SelectSingleNode("//FTable[@TableName='JJB']/Item[@Qdtype='3']/@Deh").Value);
-            Assert.Equal(0.5, Num(dom, "//FTable[@TableName='JJB']/Item[@Qdtype='3']/Clmx/Item[@Dm='CL001']/@Xhl"));
-            Assert.Equal(12.5, Num(dom, "//FTable[@TableName='CLB']/Item[@Dm='CL001']/@Ysj"));
-            Assert.Equal(1250.75, Num(dom, "//FTable[@TableName='FYB']/Item[@FyVar='A']/@Je"));
+            Assert.Equal(0.5, TestData.Num(dom, "//FTable[@TableName='JJB']/Item[@Qdtype='3']/Clmx/Item[@Dm='CL001']/@Xhl"));
+            Assert.Equal(12.5, TestData.Num(dom, "//FTable[@TableName='CLB']/Item[@Dm='CL001']/@Ysj"));
+            Assert.Equal(1250.75, TestData.Num(dom, "//FTable[@TableName='FYB']/Item[@FyVar='A']/@Je"));
         }
 
         [Fact]
         public void FormatStandardFile_Option2_SkipsQuotasUnderBillItems()
         {
-            var dom = Load(new CostStdDataMgrClass().FormatStandardFile(TestData.Zip("SC"), 0, 2));
+            var dom = TestData.Format(TestData.Zip("SC"), 0, 2);
 
             Assert.Empty(dom.SelectNodes("//FTable[@TableName='JJB']/Item[@Qdtype='3']").Cast<XmlNode>());
         }

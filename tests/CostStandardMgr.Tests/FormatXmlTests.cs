@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using System.Xml;
 using Xunit;
@@ -8,30 +7,6 @@ namespace CostStandardMgr.Tests
     /// <summary>The plain-XML standards: Chongqing (type 3), .QTF (type 4) and national standard (type 6).</summary>
     public class FormatXmlTests
     {
-        /// <summary>Calls FormatStandardFile as a client would; the readers parse numbers in the current culture.</summary>
-        private static XmlDocument Format(string file, int type, int option)
-        {
-            CultureInfo saved = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            try
-            {
-                string xml = new CostStandardMgr.CostStdDataMgrClass().FormatStandardFile(file, type, option);
-                Assert.NotNull(xml);
-                var doc = new XmlDocument();
-                doc.LoadXml(xml);
-                return doc;
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = saved;
-            }
-        }
-
-        private static double Num(XmlNode node, string attr)
-        {
-            return double.Parse(((XmlElement)node).GetAttribute(attr), CultureInfo.InvariantCulture);
-        }
-
         /// <summary>CQ.xml as is for type 3, copied to a .QTF name for type 4.</summary>
         private static string CqFile(string extension)
         {
@@ -41,42 +16,49 @@ namespace CostStandardMgr.Tests
             return file;
         }
 
+        /// <summary>The unit project 土建工程 of CQ.xml and GB.xml (same values): bills, quota, material, fee.</summary>
+        private static XmlNodeList AssertUnit(XmlNode unit)
+        {
+            Assert.NotNull(unit);
+            XmlNodeList bills = unit.SelectNodes(".//FTable[@TableName='JJB']/Item[@Qdtype='2']");
+            Assert.Equal(2, bills.Count);
+            Assert.Equal("010101001001", ((XmlElement)bills[0]).GetAttribute("Deh"));
+            Assert.Equal(100, TestData.Num(bills[0], "@Gcl"));
+            Assert.Equal(20.5, TestData.Num(bills[1], "@Gcl"));
+            Assert.Equal("AA0001", unit.SelectSingleNode(".//FTable[@TableName='JJB']/Item[@Qdtype='3']/@Deh").Value);
+            Assert.Equal(125.5, TestData.Num(unit, ".//FTable[@TableName='CLB']/Item[@Dm='00010001']/@Ysj"));
+            Assert.Equal(1865, TestData.Num(unit, ".//FTable[@TableName='FYB']/Item[@FyVar='A']/@Je"));
+            return bills;
+        }
+
         [Theory]
         [InlineData(3, ".xml", "XMXX")]
         [InlineData(4, ".QTF", "GCZXX")]
         public void FormatStandardFile_Chongqing_CarriesUnitValues(int type, string extension, string infoTable)
         {
             string file = CqFile(extension);
-            XmlDocument doc = Format(file, type, 0);
+            XmlDocument doc = TestData.Format(file, type, 0);
             if (extension != ".xml") File.Delete(file);
 
             Assert.NotNull(doc.SelectSingleNode("//Item[@GcTag='ZGC']//FTable[@TableName='" + infoTable + "']"));
             XmlNode unit = doc.SelectSingleNode("//Item[@GcTag='DWGC' and @DocName='土建工程']");
-            Assert.NotNull(unit);
-            XmlNodeList bills = unit.SelectNodes(".//FTable[@TableName='JJB']/Item[@Qdtype='2']");
-            Assert.Equal(2, bills.Count);
-            Assert.Equal("010101001001", ((XmlElement)bills[0]).GetAttribute("Deh"));
-            Assert.Equal(100, Num(bills[0], "Gcl"));
-            Assert.Equal(20.5, Num(bills[1], "Gcl"));
+            XmlNodeList bills = AssertUnit(unit);
             Assert.Null(bills[0].SelectSingleNode("Childs"));
             XmlNode quota = unit.SelectSingleNode(".//FTable[@TableName='JJB']/Item[@Qdtype='3']");
-            Assert.Equal("AA0001", ((XmlElement)quota).GetAttribute("Deh"));
             Assert.Equal("(1)", ((XmlElement)quota).GetAttribute("Xh"));
-            Assert.Equal(125.5, Num(unit.SelectSingleNode(".//FTable[@TableName='CLB']/Item[@Dm='00010001']"), "Ysj"));
-            Assert.Equal(1865, Num(unit.SelectSingleNode(".//FTable[@TableName='FYB']/Item[@FyVar='A']"), "Je"));
         }
 
         /// <summary>Option bit 1: each quota is also copied into its bill row's Childs (CQ and CQN share this code).</summary>
         [Fact]
         public void FormatStandardFile_Chongqing_Option1_CopiesQuotaUnderBill()
         {
-            XmlDocument doc = Format(CqFile(".xml"), 3, 1);
+            XmlDocument doc = TestData.Format(CqFile(".xml"), 3, 1);
 
             XmlNodeList bills = doc.SelectNodes("//FTable[@TableName='JJB']/Item[@Qdtype='2']");
             XmlNodeList copies = bills[0].SelectNodes("Childs/Item");
             Assert.Single(copies);
             Assert.Equal("AA0001", ((XmlElement)copies[0]).GetAttribute("Deh"));
-            Assert.Equal(2.5, Num(copies[0].SelectSingleNode("Clmx/Item[@Dm='00010001']"), "Xhl"));
+            Assert.Equal(2.5, TestData.Num(copies[0].SelectSingleNode("Clmx/Item[@Dm='00010001']"), "@Xhl"));
             Assert.Null(bills[1].SelectSingleNode("Childs"));
             Assert.Single(doc.SelectNodes("//FTable[@TableName='JJB']/Item[@Qdtype='3']"));
         }
@@ -84,20 +66,10 @@ namespace CostStandardMgr.Tests
         [Fact]
         public void FormatStandardFile_NationalStandard_CarriesUnitValues()
         {
-            XmlDocument doc = Format(TestData.PathOf("GB/GB.xml"), 6, 0);
+            XmlDocument doc = TestData.Format(TestData.PathOf("GB/GB.xml"), 6, 0);
 
             Assert.NotNull(doc.SelectSingleNode("//Item[@GcTag='DXGC' and @DocName='单项工程一']"));
-            XmlNode unit = doc.SelectSingleNode("//Item[@GcTag='DWGC' and @DocName='土建工程']");
-            Assert.NotNull(unit);
-            XmlNodeList bills = unit.SelectNodes(".//FTable[@TableName='JJB']/Item[@Qdtype='2']");
-            Assert.Equal(2, bills.Count);
-            Assert.Equal("010101001001", ((XmlElement)bills[0]).GetAttribute("Deh"));
-            Assert.Equal(100, Num(bills[0], "Gcl"));
-            Assert.Equal(20.5, Num(bills[1], "Gcl"));
-            XmlNode quota = unit.SelectSingleNode(".//FTable[@TableName='JJB']/Item[@Qdtype='3']");
-            Assert.Equal("AA0001", ((XmlElement)quota).GetAttribute("Deh"));
-            Assert.Equal(125.5, Num(unit.SelectSingleNode(".//FTable[@TableName='CLB']/Item[@Dm='00010001']"), "Ysj"));
-            Assert.Equal(1865, Num(unit.SelectSingleNode(".//FTable[@TableName='FYB']/Item[@FyVar='A']"), "Je"));
+            AssertUnit(doc.SelectSingleNode("//Item[@GcTag='DWGC' and @DocName='土建工程']"));
             // SystemInfo @ID1 is base64 of UTF-8 text; XTXX holds it decoded.
             XmlNode id1 = doc.SelectSingleNode("//Item[@GcTag='ZGC']//FTable[@TableName='XTXX']/Item[@Mc='ID1']");
             Assert.Equal("造价软件 V1.0", ((XmlElement)id1).GetAttribute("DValue"));
