@@ -16,7 +16,6 @@ namespace CostStandardMgr.CheckData
             : base()
         {
 
-            // Check 101's severity is set in OnBeforeCheckSet: no check set exists yet here.
 
             _BmCfInSjDoc = true;
             _BmCfInCSB1 = true;
