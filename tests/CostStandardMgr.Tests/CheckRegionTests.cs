@@ -32,13 +32,12 @@ namespace CostStandardMgr.Tests
 
         /// <summary>
         /// 1101: HN reads Exts TaxModel, "1" general (rate 9) or "2" simple (listed rates), on Fylb
-        /// 1009; BJ reads the DWGCXX row TaxModel, "0" general or "1" simple, on Fylb 1011.
+        /// 1009; BJ reads the DWGCXX row TaxModel, "0" general or "1" simple, on Fylb 1011 (the general
+        /// rate 9 passing is the sound projects' case above).
         /// </summary>
         [Theory]
-        [InlineData(1, "1", 9.0, 0)]
         [InlineData(1, "2", 3.477, 0)]
         [InlineData(1, "2", 9.0, 1)]
-        [InlineData(5, "0", 9.0, 0)]
         [InlineData(5, "0", 11.0, 1)]
         [InlineData(5, "1", 3.284, 0)]
         [InlineData(5, "1", 9.0, 1)]

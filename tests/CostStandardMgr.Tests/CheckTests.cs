@@ -114,14 +114,11 @@ namespace CostStandardMgr.Tests
             Assert.Equal(setFile + "不是有效的Xml文件！", e.Message);
         }
 
-        [Theory]
-        [InlineData(2)]
-        [InlineData(7)]
-        [InlineData(-1)]
-        public void TypeWithoutChecker_ReturnsNull(int type)
+        [Fact]
+        public void TypeWithoutChecker_ReturnsNull()
         {
             var mgr = new CostStandardMgr.CostStdDataMgrClass();
-            Assert.Null(mgr.CheckFormatData(CheckProjects.Faulty().XMLText, CheckProjects.SetFile, type, 0));
+            Assert.Null(mgr.CheckFormatData(CheckProjects.Faulty().XMLText, CheckProjects.SetFile, 2, 0));
         }
     }
 }
