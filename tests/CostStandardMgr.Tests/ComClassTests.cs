@@ -62,6 +62,21 @@ namespace CostStandardMgr.Tests
             Assert.Equal(xml, fromFile.XMLText);
         }
 
+        /// <summary>A storage file written over an older one holds just the project written last.</summary>
+        [Fact]
+        public void Storage_file_written_by_the_project_is_read_back_as_budget_file()
+        {
+            string fn = TestData.TempFile(".ysx");
+            uSjDataDoc old = new StandardDataFormatSvr().FormatStandardFile(TestData.PathOf("GB/GB.xml"), 6, 0);
+            Assert.True(old.SaveToStorageFile(fn));
+            uSjDataDoc sj = new StandardDataFormatSvr().FormatStandardFile(TestData.PathOf("CQ/CQ.xml"), 3, 0);
+            Assert.True(sj.SaveToStorageFile(fn));
+
+            Assert.Equal(sj.XMLText, new CostStdDataMgrClass().FormatYstFile(fn, 0, 0));
+            using (System.IO.Compression.ZipArchive zip = System.IO.Compression.ZipFile.OpenRead(fn))
+                Assert.Equal(sj.Count + 1, zip.Entries.Count);
+        }
+
         [Fact]
         public void Budget_file_that_is_no_storage_file_gives_nothing()
         {
