@@ -12,7 +12,7 @@ namespace PengeSoft.Data
     public abstract class DataList : DataPacket, IEnumerable
     {
         /// <summary>The element name of one item in the list's XML.</summary>
-        public const string ItemName = "Item";
+        private const string ItemName = "Item";
 
         private readonly List<DataPacket> _Items = new List<DataPacket>();
         private Type _ItemType;

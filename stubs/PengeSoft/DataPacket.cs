@@ -11,7 +11,7 @@ namespace PengeSoft.Data
     public abstract class DataPacket
     {
         /// <summary>The root element of a packet's XML document.</summary>
-        public const string RootName = "PsDataPacket";
+        private const string RootName = "PsDataPacket";
 
         private int _Version = 2001;
         private int _LoadVersion;
