@@ -303,6 +303,7 @@ namespace CostStandardMgr.CheckData
         // Categories from both lists count as recognised, and a duplicate code keeps its first
         // entry.
         LoadDicFromSetFile(_FylbDic, "//规费税金费率一致列表", "费用类别");
+        LoadDicFromSetFile(_FlyzDic, "//规费税金费率一致列表", "费用类别");
         //添加能控制的资源类别
         LoadDicFromSetFile(_CllxDic, "//材料类型列表", "类型列表");
     }
@@ -622,10 +623,14 @@ namespace CostStandardMgr.CheckData
                                 CheckFormatData_Fbfxqd_zcyl(recData, doc, jjb, checkType, resultData);
                         }
                     }
-                    // Runs for every QD record, including CSB1 records. For tables other than
-                    // CSB1, the content check on item 104 has already run above.
-                    resultData = CheckDataExists(_CheckResultList, 104, checkType);
-                    CheckFormatData_Fbfxqd_Qdnryl(recData, doc, jjb, checkType, resultData);
+                    // Runs for CSB1 records only. For tables other than CSB1, the content check
+                    // on item 104 has already run above.
+                    if (((uTblBase)jjb).TableName == "CSB1")
+                    {
+                        resultData = CheckDataExists(_CheckResultList, 104, checkType);
+                        if (resultData.Condition == null || resultData.Condition.Split(new char[] { ',' }).Contains(_CalcType))
+                            CheckFormatData_Fbfxqd_Qdnryl(recData, doc, jjb, checkType, resultData);
+                    }
                     break;
 
                 case _Qdtype.Qdtype_de:

@@ -128,8 +128,8 @@ namespace CostStandardMgr.Tests
         }
 
         /// <summary>
-        /// Faulty project: the QD code has 11 characters and the row lacks unit and price (103, 104
-        /// twice, 105 for the pricing stages), the FYB category "9999" is neither the total category
+        /// Faulty project: the QD code has 11 characters and the row lacks unit and price (103, 104,
+        /// 105 for the pricing stages), the FYB category "9999" is neither the total category
         /// (701) nor in the settings' category list (703 where _CheckFylb is on), the provisional
         /// material has no tender code (SC 305).
         /// </summary>

@@ -66,16 +66,16 @@ namespace CostStandardMgr.Tests
         /// for the pricing stages: Sjlx "4" 招标控制价 yes, "1" 设计概算 no.
         /// </summary>
         [Theory]
-        [InlineData(6, "4", 4, 0, 1, 5)]
-        [InlineData(6, "1", 3, 0, 1, 4)]
-        [InlineData(0, "4", 4, 1, 2, 7)]
+        [InlineData(6, "4", 3, 0, 1, 4)]
+        [InlineData(6, "1", 2, 0, 1, 3)]
+        [InlineData(0, "4", 3, 1, 2, 6)]
         public void Region_FaultyGetsFindingsSoundNone(int type, string sjlx, int group1, int group3, int group7, int total)
         {
             uCheckResultList faulty = Run("CheckFormatData", CheckProjects.Faulty(sjlx), type);
             uCheckResultData bills = faulty.GetDataByTag(1);
             Assert.Equal(group1, bills.ErrorSl);
             Assert.Equal($"有 {group1} 项内容存在异常", bills.Sm);
-            Assert.Equal(2, CheckProjects.Check(faulty, 1, 104).ErrorSl);
+            Assert.Equal(1, CheckProjects.Check(faulty, 1, 104).ErrorSl);
             Assert.Equal(group3, faulty.GetDataByTag(3).ErrorSl);
             Assert.Equal(group7, faulty.GetDataByTag(7).ErrorSl);
             Assert.Equal(type == 0 ? 1 : 0, CheckProjects.Check(faulty, 7, 703)?.ErrorSl ?? 0);
