@@ -800,14 +800,15 @@ namespace CostStandardMgr.CheckData
                         uDynCellData l_Data = doc.Exts.Cast<uDynCellData>().FirstOrDefault(x => x.Mc == "计税方法");
                         if (l_Data != null)
                         {
-                            // Only these two text values start a rate check. The consistency check
-                            // below counts values of "1" and "2", so a unit whose cell holds a
-                            // code is counted there but gets no rate check here.
+                            // These two text values, and the codes "1" and "2" counted by the
+                            // consistency check below, start a rate check.
                             switch (l_Data.Value)
                             {
+                                case "1":
                                 case "一般计税":
                                     CheckFormatData_Jsfs_Ybjsf(doc, l_Result, checkType);
                                     break;
+                                case "2":
                                 case "简易计税":
                                     CheckFormatData_Jsfs_Jyjsf(doc, l_Result, checkType);
                                     break;
