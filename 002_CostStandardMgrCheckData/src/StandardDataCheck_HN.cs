@@ -251,10 +251,10 @@ namespace CostStandardMgr.CheckData
         private void CheckFormatData_Fbfxqd_Declmx(uDataDoc doc, uCheckTypeData checkType, uCheckResultData xmResult)
         {
             // Both lookups use the as operator, so a missing or differently typed table yields
-            // null. Only the CLB table is tested before use; JJB is read without a null check.
+            // null. Both tables are tested before use.
             uQDDeDataTbl tbl = doc.TableByName("JJB") as uQDDeDataTbl;
             uClDataTbl cltbl = doc.TableByName("CLB") as uClDataTbl;
-            if (cltbl != null)
+            if (cltbl != null && tbl != null)
             {
                 for (var ii = 0; ii < tbl.Count; ii++)
                 {
@@ -426,10 +426,11 @@ namespace CostStandardMgr.CheckData
             if (doc != null)
             {
                 uCheckResultData xmResult;
-                // XTXX is taken from the same document as XMXX without checking that it exists.
+                // XTXX is taken from the same document as XMXX and is checked only when it exists.
                 uPrjInfoTbl tbl = doc.TableByName("XTXX") as uPrjInfoTbl;
                 xmResult = CheckDataExists(_CheckResultList, 1004, checkType);
-                CheckFormatData_Xtxx(doc, tbl, checkType, xmResult);
+                if (tbl != null)
+                    CheckFormatData_Xtxx(doc, tbl, checkType, xmResult);
 
                 tbl = doc.TableByName("XMXX") as uPrjInfoTbl;
                 if (new string[] { "招标控制价", "招标工程量清单", "投标报价" }.Contains(_CalcType))
