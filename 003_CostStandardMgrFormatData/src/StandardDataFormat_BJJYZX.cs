@@ -196,12 +196,12 @@ namespace CostStandardMgr.FormatData
                     sjDoc.Tbdw = zbxmEle.GetAttribute("投标单位");
 
                     // The "//" path searches the whole 招标项目 document rather than only the children
-                    // of 招标项目. The 标段 values are then read from 招标项目's own attributes.
+                    // of 招标项目. The 标段 values are then read from the 标段信息 element's attributes.
                     XmlElement bdxxEle = zbxmEle.SelectSingleNode("//标段信息") as XmlElement;
                     if (bdxxEle != null)
                     {
-                        sjDoc.Bdbm = zbxmEle.GetAttribute("标段编号");
-                        sjDoc.Bdmc = zbxmEle.GetAttribute("标段名称");
+                        sjDoc.Bdbm = bdxxEle.GetAttribute("标段编号");
+                        sjDoc.Bdmc = bdxxEle.GetAttribute("标段名称");
                     }
                 }
             }
@@ -812,12 +812,12 @@ namespace CostStandardMgr.FormatData
 
 
                 // Materials are pooled per document by 编码, and the first occurrence supplies the
-                // descriptive fields. Each consumption row adds its 含量 to the quantity and its 合价
-                // to the total.
+                // descriptive fields. Each consumption row adds its 含量 times the quota quantity to
+                // the quantity and its 合价 to the total.
                 uClData clRec = clb.Cast<uClData>().FirstOrDefault(x => x.Dm.Equals(mxRec.Dm));
                 if (clRec == null) clRec = AppendClRecToClb(cxxhliEle, clb);
 
-                clRec.Sl = clRec.Sl + mxRec.Xhl;
+                clRec.Sl = clRec.Sl + mxRec.Xhl * rec.Gcl;
                 clRec.Hj = clRec.Hj + GetAttributeDouble(cxxhliEle, "合价");
 
                 // Nested consumption rows describe components of a compound material. Their
@@ -1396,7 +1396,7 @@ namespace CostStandardMgr.FormatData
 
         /// <summary>
         /// Builds the matching path for a document by walking _sjDoc backwards from it. Only
-        /// entries shallower than the previously visited one are prepended, so siblings are skipped
+        /// entries shallower than the previously prepended one are prepended, so siblings are skipped
         /// and only ancestors are collected. The walk stops at depth 2, so the 总工程 name (depth 1)
         /// is never part of the path. For a unit at depth 3 under 单项工程 "楼A", the path is
         /// "楼A/&lt;unit name&gt;". This relies on _sjDoc holding documents in the order they were
@@ -1413,9 +1413,9 @@ namespace CostStandardMgr.FormatData
                 if ((preDoc == null) || (preDoc.Deep > tdoc.Deep))
                 {
                     docPath = tdoc.DocName + (String.IsNullOrEmpty(docPath) ? "" : "/" + docPath);
+                    preDoc = tdoc;
                 }
                 if (tdoc.Deep == 2) break;
-                preDoc = tdoc;
             }
 
 

@@ -42,10 +42,10 @@ namespace CostStandardMgr.Tests
         [Fact]
         public void FormatStandardFile_Type2_PoolsMaterialRowsOnCode()
         {
-            // Both quotas consume 040001: 含量 2.5 + 1.5, 合价 1126.25 + 675.75.
+            // Both quotas consume 040001: 含量 2.5 × 用量 120.5 + 1.5 × 30, 合价 1126.25 + 675.75.
             XmlNodeList rows = Format().SelectNodes("//FTable[@TableName='CLB']/Item[@Dm='040001']");
             Assert.Equal(1, rows.Count);
-            Assert.Equal(4, TestData.Num(rows[0], "@Sl"), 6);
+            Assert.Equal(346.25, TestData.Num(rows[0], "@Sl"), 6);
             Assert.Equal(1802, TestData.Num(rows[0], "@Hj"), 6);
         }
     }
