@@ -71,9 +71,8 @@ namespace CostStandardMgr.FormatData
             var node = xmNode.SelectSingleNode("编制说明");
             if(node != null)
             {
-                // Assumes 编制说明 carries a 内容 attribute; without it GetNamedItem returns null and
-                // reading Value throws.
-                sjDoc.Bzsm = node.Attributes.GetNamedItem("内容").Value;
+                // A 编制说明 without a 内容 attribute leaves the description empty.
+                sjDoc.Bzsm = ((XmlElement)node).GetAttribute("内容");
             }
 
             XmlNode zyqdhzNode = xmNode.SelectSingleNode("主要清单汇总");
