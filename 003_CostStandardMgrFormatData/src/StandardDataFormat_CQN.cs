@@ -112,12 +112,11 @@ namespace CostStandardMgr.FormatData
             tbl.TableName = "GCHZB";
             tbl.HeadName = "工程造价汇总";
             doc.Childs.Add(tbl);
-            // SelectSingleNode looks for a child element with this name, while the record itself
-            // is read from the attribute of the same name. If the total is stored only as an
-            // attribute, this test fails and the row is skipped.
-            if (node.SelectSingleNode("控制总价")!=null)
+            // SelectSingleNode looks for the attribute that the record itself is read from, so
+            // the row is added only when the total attribute exists.
+            if (node.SelectSingleNode("@控制总价")!=null)
                 AppendGchzRecByXpath(node, "@控制总价", tbl, null);
-            if (node.SelectSingleNode("投标总价") != null)
+            if (node.SelectSingleNode("@投标总价") != null)
                 AppendGchzRecByXpath(node, "@投标总价", tbl, null);
             AppendGchzRecByXpath(node, "@分部分项清单合计", tbl, null);
             AppendGchzRecByXpath(node, "@措施项目清单合计", tbl, null);
