@@ -143,11 +143,10 @@ namespace CostStandardMgr.FormatData
             if (xmlNodeTemp != null)
                 ForamtGdzctztjsXml((XmlElement)xmlNodeTemp, doc);
             //独立工程
-            xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/ConstructionCost/ProjectInstallationWorkCost/SectionalWorks");
-            // SelectSingleNode passes only the first SectionalWorks under this path. Its nested
+            // Every SectionalWorks under this path is passed in turn. Its nested
             // SectionalWorks and UnitWorks are reached through the recursion in ForamtDxgcXml.
-            if (xmlNodeTemp != null)
-                ForamtDxgcXml((XmlElement)xmlNodeTemp, sjDoc, doc);
+            foreach (XmlNode dxNode in xmNode.SelectNodes("ConstructionSummary/ConstructionCost/ProjectInstallationWorkCost/SectionalWorks"))
+                ForamtDxgcXml((XmlElement)dxNode, sjDoc, doc);
         }
 
         /// <summary>
@@ -936,6 +935,7 @@ namespace CostStandardMgr.FormatData
                 tbl = new uFyDataTbl();
                 tbl.HeadName = "工程汇总表";
                 tbl.TableName = "GCHZB";
+                doc.Childs.Add(tbl);
             }
             // A null parent makes these OtherCost records top-level at depth one.
             AppendOtherCost(node, null, tbl);
@@ -1005,7 +1005,7 @@ namespace CostStandardMgr.FormatData
             var xnode = node.SelectSingleNode("AttrInfo");
             if (xnode != null)
                 FormatGctzxxXml((XmlElement)xnode, doc);
-            xnode = node.SelectSingleNode("ConstrtionInfo/AddiInfo");
+            xnode = node.SelectSingleNode("ConstructionInfo/AddiInfo");
             if (xnode != null)
                 FormatFjxxXml((XmlElement)xnode, doc);
             xnode = node.SelectSingleNode("SummaryOfCost");
@@ -1120,7 +1120,7 @@ namespace CostStandardMgr.FormatData
 
                                 }
                                 break;
-                            case "OtherInvestmentOfConstructionProjectItem":
+                            case "UnitWorksSummaryItem":
                                 {
                                     var rec_2 = new uFyData();
                                     if (pRec != null)
