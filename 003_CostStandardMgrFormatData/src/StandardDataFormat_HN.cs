@@ -391,7 +391,7 @@ namespace CostStandardMgr.FormatData
                 rec.Fxxs = Convert.ToDouble(GetAttributeDouble(xe, "ProviderRate"));
                 rec.Ysj = Convert.ToDouble(GetAttributeDouble(xe, "ReferencePrice"));
                 rec.Dej = Convert.ToDouble(GetAttributeDouble(xe, "BidPrice"));
-                rec.Ysj = Convert.ToDouble(GetAttributeDouble(xe, "ConfirmPrice"));
+                rec.Qrdj = Convert.ToDouble(GetAttributeDouble(xe, "ConfirmPrice"));
                 rec.Bz = xe.GetAttribute("Remark");
                 tbl.Add(rec);
             }
