@@ -336,9 +336,8 @@ namespace CostStandardMgr.FormatData
                 ldata.Fxxs = GetAttributeDouble(onode, "风险系数");
                 ldata.Ysj = GetAttributeDouble(onode, "基准单价");
                 ldata.Dej = GetAttributeDouble(onode, "投标单价");
-                // Both price attributes are read into Ysj in sequence, so the later one is the
-                // value that stays.
-                ldata.Ysj = GetAttributeDouble(onode, "发承包人确认单价");
+                // The base price stays in Ysj and the confirmed price is kept in Qrdj.
+                ldata.Qrdj = GetAttributeDouble(onode, "发承包人确认单价");
                 ldata.Bz = onode.GetAttribute("备注");
                 tbl.Add(ldata);
             }
