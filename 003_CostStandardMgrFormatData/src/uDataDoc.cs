@@ -476,8 +476,8 @@ namespace CostStandardMgr.FormatData
             int tbltype = 0;
             for (int i = 0; i < cnt; i++)
             {
-                // Unlike XML decoding, the binary path picks the class by number only; the stored
-                // type name is read and discarded.
+                // Unlike XML decoding, the binary path picks the class by number first; the stored
+                // type name is used only for numbers not mapped to a class.
                 BinSerial.ReadFromStream(stream, ref tbltype);
                 uTblBase tbl = null;
                 switch (tbltype)
@@ -507,14 +507,19 @@ namespace CostStandardMgr.FormatData
                     case 7014:
                         break;
                 }
-                // For types not mapped to a class, the name and body still in the stream are not
-                // consumed, so every field read after this point is misaligned.
-                if (tbl != null)
+                // For nonzero types not mapped to a class, the stored type name is used to create the
+                // table by reflection so its body is consumed from the stream.
+                if (tbltype != 0)
                 {
                     string tbltypename = "";
                     BinSerial.ReadFromStream(stream, ref tbltypename);
-                    tbl.LoadFromStream(stream);
-                    _Childs.Add(tbl);
+                    if (tbl == null)
+                        tbl = System.Reflection.Assembly.GetExecutingAssembly().CreateInstance(tbltypename) as uTblBase;
+                    if (tbl != null)
+                    {
+                        tbl.LoadFromStream(stream);
+                        _Childs.Add(tbl);
+                    }
                 }
             }
             // Must run after all tables are loaded so each table points back to this document.
