@@ -199,6 +199,7 @@ namespace CostStandardMgr.FormatData
                             mxRec2.Xhl = mxRec2.Xhl + mxRec.Xhl;
                         }
                     }
+                    else { break; }
                 }
             }
             return flag;
