@@ -65,9 +65,8 @@ namespace CostStandardMgr.FormatData
             XmlNode node = xmNode.SelectSingleNode("编制说明");
             if (node != null)
             {
-                // If 编制说明 exists but has no 内容 attribute, GetNamedItem returns null and reading
-                // Value throws.
-                sjDoc.Bzsm = node.Attributes.GetNamedItem("内容").Value;
+                // A 编制说明 without a 内容 attribute leaves the description empty.
+                sjDoc.Bzsm = ((XmlElement)node).GetAttribute("内容");
             }
             XmlNode node1 = null;
             // Sjlx has already been filled from 文件类型 by FormatSjDocData, so this check depends on

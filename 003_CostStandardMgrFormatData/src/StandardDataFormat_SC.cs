@@ -86,8 +86,8 @@ namespace CostStandardMgr.FormatData
             node = xmNode.SelectSingleNode("编制说明");
             if(node != null)
             {
-                // Reading the attribute directly requires 内容 to be present on 编制说明.
-                sjDoc.Bzsm = node.Attributes.GetNamedItem("内容").Value;
+                // A 编制说明 without a 内容 attribute leaves the description empty.
+                sjDoc.Bzsm = ((XmlElement)node).GetAttribute("内容");
             }
             // Builds its rows from sjDoc fields, so it must come after FormatSjDocData and 工程总信息
             // have been read.

@@ -114,9 +114,8 @@ namespace CostStandardMgr.FormatData
             XmlNode bzsmNode = xmNode.SelectSingleNode("编制说明");
             if (bzsmNode != null)
             {
-                // When 编制说明 is present it must carry a 内容 attribute. GetNamedItem returns null
-                // otherwise, and reading Value then throws.
-                sjDoc.Bzsm = bzsmNode.Attributes.GetNamedItem("内容").Value;
+                // A 编制说明 without a 内容 attribute leaves the description empty.
+                sjDoc.Bzsm = ((XmlElement)bzsmNode).GetAttribute("内容");
             }
             #endregion 
 
