@@ -142,14 +142,14 @@ namespace CostStandardMgr.CheckData
 
         /// <summary>
         /// For each quota (DWX) row in JJB, every material line must resolve in CLB to a type
-        /// between 1 and 7. Material codes not found in CLB are skipped silently. If CLB exists but
-        /// JJB does not, qdTbl is null and the loop throws.
+        /// between 1 and 7. Material codes not found in CLB are skipped silently. Both tables must
+        /// exist.
         /// </summary>
         private void CheckFormatData_Fbfxqd_Declmx(uDataDoc doc, uCheckTypeData checkType, uCheckResultData xmResult)
         {
             uQDDeDataTbl qdTbl = doc.TableByName("JJB") as uQDDeDataTbl;
             uClDataTbl clTbl = doc.TableByName("CLB") as uClDataTbl;
-            if (clTbl != null)
+            if (clTbl != null && qdTbl != null)
             {
                 // The _Qdtype cast goes through int, so Qdtype must be convertible to int. Rows of
                 // any other type, such as bill items, are skipped.

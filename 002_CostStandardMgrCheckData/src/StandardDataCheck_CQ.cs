@@ -1164,8 +1164,9 @@ namespace CostStandardMgr.CheckData
 
         private void CheckFormatData_Fbfxqd_Xjyl(uDataDoc doc, uCheckTypeData checkType, uCheckResultData xmResult)
         {
-            // The JJB table must exist; its count is read without a null check.
+            // A unit without a JJB table has no bill items to check.
             uQDDeDataTbl l_Tbl = doc.TableByName("JJB") as uQDDeDataTbl;
+            if (l_Tbl == null) return;
             for (int i = 0; i < l_Tbl.Count; i++)
             {
                 uQdDeData l_Data = l_Tbl[i] as uQdDeData;
