@@ -30,6 +30,21 @@ namespace CostStandardMgr.Tests
                 Assert.Equal(f[2], CheckProjects.Check(faulty, f[0], f[1]).ErrorSl);
         }
 
+        /// <summary>A unit with a material table (CLB) but no bill table (JJB), and project information
+        /// (XMXX) but no system information (XTXX), is checked through to the tax group (1101).</summary>
+        [Theory]
+        [InlineData(1, "3")]
+        [InlineData(3, "控制价")]
+        [InlineData(5, "4")]
+        public void UnitWithoutBillOrSystemInfoTable_IsChecked(int type, string sjlx)
+        {
+            uSjDataDoc sj = CheckProjects.Project(sjlx);
+            uDataDoc unit = CheckProjects.AddDoc(sj, "单位工程1");
+            CheckProjects.AddTable<uClDataTbl>(unit, "CLB", "材料表");
+            Info(unit, "XMXX", "TendereeInfo", "", "Tenderee", "某招标人");
+            Assert.NotNull(CheckProjects.Check(Check(type, sj), 11, 1101));
+        }
+
         /// <summary>
         /// 1101: HN reads Exts TaxModel, "1" general (rate 9) or "2" simple (listed rates), on Fylb
         /// 1009; BJ reads the DWGCXX row TaxModel, "0" general or "1" simple, on Fylb 1011 (the general
