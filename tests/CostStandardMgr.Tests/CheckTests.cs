@@ -106,6 +106,24 @@ namespace CostStandardMgr.Tests
             }
         }
 
+        /// <summary>201: a category of the settings' 规费税金费率一致列表 (1008 规费) whose GFB rate differs
+        /// between two units is reported once; equal rates are not.</summary>
+        [Theory]
+        [InlineData(2.5, 1)]
+        [InlineData(3.0, 0)]
+        public void FeeRateConsistency_ReportsACategoryWhoseRateDiffers(double secondRate, int findings)
+        {
+            uSjDataDoc sj = CheckProjects.Sound();
+            uDataDoc[] units = { sj[0] as uDataDoc, CheckProjects.AddDoc(sj, "单位工程2") };
+            for (int i = 0; i < units.Length; i++)
+                CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(units[i], "GFB", "规费和税金"), "规费", "1008", 10).Fl = i == 0 ? 3.0 : secondRate;
+
+            uCheckResultData check = CheckProjects.Check(Run("CheckFormatData", sj, 6), 2, 201);
+            Assert.Equal(findings, check.Childs.Count);
+            if (findings == 1)
+                Assert.Equal("规费[1008]费率有不一致的情况", (check.Childs[0] as uCheckResultData).XmName);
+        }
+
         [Fact]
         public void SetFileThatIsNotXml_GivesCheckersError()
         {
