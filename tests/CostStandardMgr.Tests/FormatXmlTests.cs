@@ -41,11 +41,28 @@ namespace CostStandardMgr.Tests
             if (extension != ".xml") File.Delete(file);
 
             Assert.NotNull(doc.SelectSingleNode("//Item[@GcTag='ZGC']//FTable[@TableName='" + infoTable + "']"));
+            if (type == 4) // CQN's GCHZB rows come from the 招标信息 attributes
+                Assert.Equal(1865, TestData.Num(doc, "//FTable[@TableName='GCHZB']/Item[@Name='控制总价']/@Je"));
             XmlNode unit = doc.SelectSingleNode("//Item[@GcTag='DWGC' and @DocName='土建工程']");
             XmlNodeList bills = AssertUnit(unit);
             Assert.Null(bills[0].SelectSingleNode("Childs"));
             XmlNode quota = unit.SelectSingleNode(".//FTable[@TableName='JJB']/Item[@Qdtype='3']");
             Assert.Equal("(1)", ((XmlElement)quota).GetAttribute("Xh"));
+        }
+
+        /// <summary>A 编制说明 without 内容 leaves the description empty and the rest is read.</summary>
+        [Theory]
+        [InlineData(3, ".xml")]
+        [InlineData(4, ".QTF")]
+        public void FormatStandardFile_Chongqing_DescriptionWithoutContent(int type, string extension)
+        {
+            string file = TestData.TempFile(extension);
+            File.WriteAllText(file, File.ReadAllText(TestData.PathOf("CQ/CQ.xml")).Replace(" 内容=\"测试用编制说明\"", ""));
+            XmlDocument doc = TestData.Format(file, type, 0);
+            File.Delete(file);
+
+            Assert.Equal("", doc.DocumentElement.GetAttribute("Bzsm"));
+            AssertUnit(doc.SelectSingleNode("//Item[@GcTag='DWGC' and @DocName='土建工程']"));
         }
 
         /// <summary>Option bit 1: each quota is also copied into its bill row's Childs (CQ and CQN share this code).</summary>
