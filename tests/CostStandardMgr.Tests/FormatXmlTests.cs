@@ -86,6 +86,7 @@ namespace CostStandardMgr.Tests
             XmlDocument doc = TestData.Format(TestData.PathOf("GB/GB.xml"), 6, 0);
 
             Assert.NotNull(doc.SelectSingleNode("//Item[@GcTag='DXGC' and @DocName='单项工程一']"));
+            Assert.NotNull(doc.SelectSingleNode("//Item[@GcTag='DXGC' and @DocName='单项工程二']"));
             AssertUnit(doc.SelectSingleNode("//Item[@GcTag='DWGC' and @DocName='土建工程']"));
             // SystemInfo @ID1 is base64 of UTF-8 text; XTXX holds it decoded.
             XmlNode id1 = doc.SelectSingleNode("//Item[@GcTag='ZGC']//FTable[@TableName='XTXX']/Item[@Mc='ID1']");
