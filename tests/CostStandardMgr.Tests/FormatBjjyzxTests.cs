@@ -22,6 +22,7 @@ namespace CostStandardMgr.Tests
             Assert.Equal("PsDataPacket", root.Name);
             // 招标项目.xml
             Assert.Equal("京建设单位", root.GetAttribute("Jsdw"));
+            Assert.Equal("BD01", root.GetAttribute("Bdbm"));
             // Bzsj comes from the zip entry's timestamp (SharpZipLib finds the UTF-8 name).
             Assert.NotEqual(DateTime.MinValue.Year,
                 DateTime.Parse(root.GetAttribute("Bzsj"), CultureInfo.InvariantCulture).Year);
