@@ -387,11 +387,11 @@ namespace CostStandardMgr.FormatData
                 rec.Mc = xe.GetAttribute("Name");
                 rec.Gg = xe.GetAttribute("Model");
                 rec.Dw = xe.GetAttribute("Unit");
-                rec.Sl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
-                rec.Fxxs = Convert.ToDouble(GetAttributeDouble(xe, "ProviderRate"));
-                rec.Ysj = Convert.ToDouble(GetAttributeDouble(xe, "ReferencePrice"));
-                rec.Dej = Convert.ToDouble(GetAttributeDouble(xe, "BidPrice"));
-                rec.Qrdj = Convert.ToDouble(GetAttributeDouble(xe, "ConfirmPrice"));
+                rec.Sl = GetAttributeDouble(xe, "Quantity");
+                rec.Fxxs = GetAttributeDouble(xe, "ProviderRate");
+                rec.Ysj = GetAttributeDouble(xe, "ReferencePrice");
+                rec.Dej = GetAttributeDouble(xe, "BidPrice");
+                rec.Qrdj = GetAttributeDouble(xe, "ConfirmPrice");
                 rec.Bz = xe.GetAttribute("Remark");
                 tbl.Add(rec);
             }
@@ -417,9 +417,9 @@ namespace CostStandardMgr.FormatData
                 rec.Mc = xe.GetAttribute("Name");
                 rec.Gg = xe.GetAttribute("Model");
                 rec.Dw = xe.GetAttribute("Unit");
-                rec.Sl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
-                rec.Ysj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                rec.Hj = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                rec.Sl = GetAttributeDouble(xe, "Quantity");
+                rec.Ysj = GetAttributeDouble(xe, "Price");
+                rec.Hj = GetAttributeDouble(xe, "Total");
                 rec.Ext1 = xe.GetAttribute("Delivery");
                 rec.Ext2 = xe.GetAttribute("Location");
                 rec.Bz = xe.GetAttribute("Remark");
@@ -455,11 +455,11 @@ namespace CostStandardMgr.FormatData
                     rec.Fylb = xe.GetAttribute("KindCode");
                     rec.Ext1 = xe.GetAttribute("Content");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("CalcBasis");
                     rec.Jss = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendSjxmRec(xe, rec);
@@ -497,11 +497,11 @@ namespace CostStandardMgr.FormatData
                     rec.Fylb = xe.GetAttribute("KindCode");
                     rec.Ext1 = xe.GetAttribute("Content");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("CalcBasis");
                     rec.Jss = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendGfxmRec(xe, rec);
@@ -534,21 +534,21 @@ namespace CostStandardMgr.FormatData
                 rec.Dw = xe.GetAttribute("Unit");
                 // Kind is stored as an integer material type, while the other codes stay as
                 // strings.
-                rec.Cllx = Convert.ToInt32(GetAttributeInteger(xe, "Kind"));
+                rec.Cllx = GetAttributeInteger(xe, "Kind");
                 rec.Gyfs = xe.GetAttribute("Provider");
                 rec.IsZy = GetAttributeBoolean(xe, "MainMaterial");
                 rec.IsZg = GetAttributeBoolean(xe, "MaterialAppraisals");
-                rec.Dej = Convert.ToDouble(GetAttributeDouble(xe, "OrgPrice"));
-                rec.Ysj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                rec.Sl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
-                rec.Dehj = Convert.ToDouble(GetAttributeDouble(xe, "OrgTotal"));
-                rec.Hj = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
-                rec.Zzsl = Convert.ToDouble(GetAttributeDouble(xe, "TaxRate"));
+                rec.Dej = GetAttributeDouble(xe, "OrgPrice");
+                rec.Ysj = GetAttributeDouble(xe, "Price");
+                rec.Sl = GetAttributeDouble(xe, "Quantity");
+                rec.Dehj = GetAttributeDouble(xe, "OrgTotal");
+                rec.Hj = GetAttributeDouble(xe, "Total");
+                rec.Zzsl = GetAttributeDouble(xe, "TaxRate");
                 rec.Cd = xe.GetAttribute("ProducingArea");
                 rec.Cj = xe.GetAttribute("Supplier");
                 rec.Zldj = xe.GetAttribute("Character");
-                rec.Dz = Convert.ToDouble(GetAttributeDouble(xe, "Singleweight"));
-                rec.Zz = Convert.ToDouble(GetAttributeDouble(xe, "Totalweight"));
+                rec.Dz = GetAttributeDouble(xe, "Singleweight");
+                rec.Zz = GetAttributeDouble(xe, "Totalweight");
                 rec.Bz = xe.GetAttribute("Remark");
                 tbl.Add(rec);
                 //材料
@@ -582,11 +582,11 @@ namespace CostStandardMgr.FormatData
                     rec.Name = xe.GetAttribute("Name");
                     rec.Ext1 = xe.GetAttribute("Content");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendQzbRec(xe, rec);
@@ -620,11 +620,11 @@ namespace CostStandardMgr.FormatData
                     rec.Name = xe.GetAttribute("Name");
                     rec.Ext1 = xe.GetAttribute("Content");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendSpbRec(xe, rec);
@@ -658,12 +658,12 @@ namespace CostStandardMgr.FormatData
                     rec.Name = xe.GetAttribute("Name");
                     rec.Ext1 = xe.GetAttribute("Content");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("CalcBasis");
                     rec.Jss = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendZcbfwfRec(xe, rec);
@@ -697,7 +697,7 @@ namespace CostStandardMgr.FormatData
                 btrec.Name = pnode.GetAttribute("Name");
                 // A group row only carries code, name, total and remark. Quantities and prices
                 // belong to the detail rows.
-                btrec.Je = Convert.ToDouble(GetAttributeDouble(pnode, "Total"));
+                btrec.Je = GetAttributeDouble(pnode, "Total");
                 btrec.Bz = pnode.GetAttribute("Remark");
                 tbl.Add(btrec);
                 //分部或明细
@@ -728,12 +728,12 @@ namespace CostStandardMgr.FormatData
                 mxrec.Name = pnode.GetAttribute("Name");
                 mxrec.Ext1 = pnode.GetAttribute("Specification");
                 mxrec.Dw = pnode.GetAttribute("Unit");
-                mxrec.Gcl = Convert.ToDouble(GetAttributeDouble(pnode, "Quantity"));
+                mxrec.Gcl = GetAttributeDouble(pnode, "Quantity");
                 mxrec.Gssm = pnode.GetAttribute("CalcBasis");
                 mxrec.Jss = pnode.GetAttribute("Formula");
-                mxrec.Fl = Convert.ToDouble(GetAttributeDouble(pnode, "Rate"));
-                mxrec.Dj = Convert.ToDouble(GetAttributeDouble(pnode, "Price"));
-                mxrec.Je = Convert.ToDouble(GetAttributeDouble(pnode, "Total"));
+                mxrec.Fl = GetAttributeDouble(pnode, "Rate");
+                mxrec.Dj = GetAttributeDouble(pnode, "Price");
+                mxrec.Je = GetAttributeDouble(pnode, "Total");
                 mxrec.Bz = pnode.GetAttribute("Remark");
                 tbl.Add(mxrec);
             };
@@ -780,11 +780,11 @@ namespace CostStandardMgr.FormatData
                     rec.Name = xe.GetAttribute("Name");
                     rec.Ext1 = xe.GetAttribute("Content");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendZyzgRec(xe, rec);
@@ -820,9 +820,9 @@ namespace CostStandardMgr.FormatData
                     rec.Mc = xe.GetAttribute("Name");
                     rec.Gg = xe.GetAttribute("Specification");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Sl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
-                    rec.Ysj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Hj = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Sl = GetAttributeDouble(xe, "Quantity");
+                    rec.Ysj = GetAttributeDouble(xe, "Price");
+                    rec.Hj = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendClzgRec(xe, rec);
@@ -856,11 +856,11 @@ namespace CostStandardMgr.FormatData
                     rec.Name = xe.GetAttribute("Name");
                     rec.Ext1 = xe.GetAttribute("Content");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendZljeRec(xe, rec);
@@ -894,12 +894,12 @@ namespace CostStandardMgr.FormatData
                     rec.FyVar = xe.GetAttribute("CalcVariable");
                     rec.Name = xe.GetAttribute("Name");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("CalcBasis");
                     rec.Jss = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     rec.Ext1 = xe.GetAttribute("Kind");
                     tbl.Add(rec);
@@ -1068,11 +1068,11 @@ namespace CostStandardMgr.FormatData
             rec.Xmmc = node.GetAttribute("Name");
             rec.Xmtz = node.GetAttribute("Attr");
             rec.Dw = node.GetAttribute("Unit");
-            rec.Gcl = Convert.ToDouble(GetAttributeDouble(node, "Quantity"));
+            rec.Gcl = GetAttributeDouble(node, "Quantity");
             // Gcl holds the parsed number, while Gcljss keeps the Quantity attribute text exactly
             // as written.
             rec.Gcljss = node.GetAttribute("Quantity");
-            rec.Hj = Convert.ToDouble(GetAttributeDouble(node, "Total"));
+            rec.Hj = GetAttributeDouble(node, "Total");
             rec.Ext1 = node.GetAttribute("CostIndex");
             rec.Fylb = node.GetAttribute("TotalCode"); ;
             rec.Qdtype = 1;
@@ -1119,13 +1119,13 @@ namespace CostStandardMgr.FormatData
             rec.Xmtz = node.GetAttribute("Attr");
             rec.Gznr = node.GetAttribute("Content");
             rec.Dw = node.GetAttribute("Unit");
-            rec.Dj = Convert.ToDouble(GetAttributeDouble(node, "Price"));
-            rec.Gcl = Convert.ToDouble(GetAttributeDouble(node, "Quantity"));
+            rec.Dj = GetAttributeDouble(node, "Price");
+            rec.Gcl = GetAttributeDouble(node, "Quantity");
             rec.Gcljss = node.GetAttribute("Quantity");
             rec.Jsjssm = node.GetAttribute("CalcBasis");
             rec.Jsjsgs = node.GetAttribute("Formula");
-            rec.Fl = Convert.ToDouble(GetAttributeDouble(node, "Rate"));
-            rec.Hj = Convert.ToDouble(GetAttributeDouble(node, "Total"));
+            rec.Fl = GetAttributeDouble(node, "Rate");
+            rec.Hj = GetAttributeDouble(node, "Total");
             rec.Bz = node.GetAttribute("Remark");
             rec.Fylb = node.GetAttribute("TotalCode"); ;
             rec.IsZy = GetAttributeBoolean(node, "Major");
@@ -1169,10 +1169,10 @@ namespace CostStandardMgr.FormatData
             rec.Deh = node.GetAttribute("Code");
             rec.Xmmc = node.GetAttribute("Name");
             rec.Dw = node.GetAttribute("Unit");
-            rec.Dj = Convert.ToDouble(GetAttributeDouble(node, "Price"));
-            rec.Gcl = Convert.ToDouble(GetAttributeDouble(node, "Quantity"));
+            rec.Dj = GetAttributeDouble(node, "Price");
+            rec.Gcl = GetAttributeDouble(node, "Quantity");
             rec.Gcljss = node.GetAttribute("Quantity");
-            rec.Hj = Convert.ToDouble(GetAttributeDouble(node, "Total"));
+            rec.Hj = GetAttributeDouble(node, "Total");
             rec.Hssm = node.GetAttribute("Conversion");
             rec.Zy = node.GetAttribute("Specialty");
             rec.Gznr = node.GetAttribute("Content");
@@ -1211,8 +1211,8 @@ namespace CostStandardMgr.FormatData
                 else
                     newRec.Deep = 1;
                 newRec.Dm = xe.GetAttribute("ResID");
-                newRec.Xhl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
-                newRec.Sl = Convert.ToDouble(GetAttributeDouble(xe, "Quantitys"));
+                newRec.Xhl = GetAttributeDouble(xe, "Quantity");
+                newRec.Sl = GetAttributeDouble(xe, "Quantitys");
                 newRec.Ext1 = xe.GetAttribute("QtType");
                 newRec.Ext2 = xe.GetAttribute("NoCost");
                 newRec.Ext3 = xe.GetAttribute("LossRate");
@@ -1239,55 +1239,55 @@ namespace CostStandardMgr.FormatData
         private void AppendJbdjfyToRec(XmlElement node, uQdDeData rec)
         {
             //人工费
-            rec.Rgf = Convert.ToDouble(GetAttributeDouble(node, "Labor"));
+            rec.Rgf = GetAttributeDouble(node, "Labor");
             //材料费
-            rec.Clf = Convert.ToDouble(GetAttributeDouble(node, "Material"));
+            rec.Clf = GetAttributeDouble(node, "Material");
             //机械费
-            rec.Jxf = Convert.ToDouble(GetAttributeDouble(node, "Machine"));
+            rec.Jxf = GetAttributeDouble(node, "Machine");
             //人工基价费
-            rec.Dergf = Convert.ToDouble(GetAttributeDouble(node, "BaseLabor"));
+            rec.Dergf = GetAttributeDouble(node, "BaseLabor");
             //材料基价费
-            rec.Declf = Convert.ToDouble(GetAttributeDouble(node, "BaseMaterial"));
+            rec.Declf = GetAttributeDouble(node, "BaseMaterial");
             //机械基价费
-            rec.Dejxf = Convert.ToDouble(GetAttributeDouble(node, "BaseMachine"));
+            rec.Dejxf = GetAttributeDouble(node, "BaseMachine");
             //主材费
-            rec.Zcf = Convert.ToDouble(GetAttributeDouble(node, "MainMaterial"));
+            rec.Zcf = GetAttributeDouble(node, "MainMaterial");
             //设备费
-            rec.Sbf = Convert.ToDouble(GetAttributeDouble(node, "Equipment"));
+            rec.Sbf = GetAttributeDouble(node, "Equipment");
             //主材设备费
-            rec.Zcsbf = Convert.ToDouble(GetAttributeDouble(node, "MainMaterialEquipment"));
+            rec.Zcsbf = GetAttributeDouble(node, "MainMaterialEquipment");
             //管理费
-            rec.Glf = Convert.ToDouble(GetAttributeDouble(node, "Overhead"));
+            rec.Glf = GetAttributeDouble(node, "Overhead");
             //管理费基价
-            rec.Deglf = Convert.ToDouble(GetAttributeDouble(node, "BaseOverhead"));
+            rec.Deglf = GetAttributeDouble(node, "BaseOverhead");
             //风险费
-            rec.Fxf = Convert.ToDouble(GetAttributeDouble(node, "RiskRate"));
+            rec.Fxf = GetAttributeDouble(node, "RiskRate");
             //措施费
-            rec.Csf = Convert.ToDouble(GetAttributeDouble(node, "Preliminaries"));
+            rec.Csf = GetAttributeDouble(node, "Preliminaries");
             //安全文明施工费
-            rec.Aqwmsgf = Convert.ToDouble(GetAttributeDouble(node, "Safe"));
+            rec.Aqwmsgf = GetAttributeDouble(node, "Safe");
             //安全文明施工费基价
-            rec.Deaqwmsgf = Convert.ToDouble(GetAttributeDouble(node, "BaseSafe"));
+            rec.Deaqwmsgf = GetAttributeDouble(node, "BaseSafe");
             //其他措施费
-            rec.Qtcsf = Convert.ToDouble(GetAttributeDouble(node, "OtherPreliminaries"));
+            rec.Qtcsf = GetAttributeDouble(node, "OtherPreliminaries");
             //其他措施费基价
-            rec.Deqtcsf = Convert.ToDouble(GetAttributeDouble(node, "BaseOtherPreliminaries"));
+            rec.Deqtcsf = GetAttributeDouble(node, "BaseOtherPreliminaries");
             //规费
-            rec.Gf = Convert.ToDouble(GetAttributeDouble(node, "StatutoryFees"));
+            rec.Gf = GetAttributeDouble(node, "StatutoryFees");
             //规费基价
-            rec.Degf = Convert.ToDouble(GetAttributeDouble(node, "BaseStatutoryFees"));
+            rec.Degf = GetAttributeDouble(node, "BaseStatutoryFees");
             //税金
-            rec.Sj = Convert.ToDouble(GetAttributeDouble(node, "Tax"));
+            rec.Sj = GetAttributeDouble(node, "Tax");
             //利润
-            rec.Lr = Convert.ToDouble(GetAttributeDouble(node, "Profit"));
+            rec.Lr = GetAttributeDouble(node, "Profit");
             //利润基价
-            rec.Delr = Convert.ToDouble(GetAttributeDouble(node, "BaseProfit"));
+            rec.Delr = GetAttributeDouble(node, "BaseProfit");
             //暂估材料调价
             rec.Zgcldj = GetAttributeDouble(node, "Appraisal");
             //工日数量
-            rec.Grsl = Convert.ToDouble(GetAttributeDouble(node, "LaborQuantity"));
+            rec.Grsl = GetAttributeDouble(node, "LaborQuantity");
             //工日基价数量
-            rec.Degrsl = Convert.ToDouble(GetAttributeDouble(node, "BaseLaborQuantity"));
+            rec.Degrsl = GetAttributeDouble(node, "BaseLaborQuantity");
         }
 
         /// <summary>
@@ -1296,37 +1296,37 @@ namespace CostStandardMgr.FormatData
         private void AppendJbfyToRec(XmlElement node, uQdDeData rec)
         {
             //人工费
-            rec.Rghj = Convert.ToDouble(GetAttributeDouble(node, "Labor"));
+            rec.Rghj = GetAttributeDouble(node, "Labor");
             //材料费
-            rec.Clhj = Convert.ToDouble(GetAttributeDouble(node, "Material"));
+            rec.Clhj = GetAttributeDouble(node, "Material");
             //设备费
-            rec.Sbhj = Convert.ToDouble(GetAttributeDouble(node, "Equipment"));
+            rec.Sbhj = GetAttributeDouble(node, "Equipment");
             //主材费
-            rec.Zchj = Convert.ToDouble(GetAttributeDouble(node, "MainMaterial"));
+            rec.Zchj = GetAttributeDouble(node, "MainMaterial");
             //主材设备费
-            rec.Zcsbhj = Convert.ToDouble(GetAttributeDouble(node, "MainMaterialEquipment"));
+            rec.Zcsbhj = GetAttributeDouble(node, "MainMaterialEquipment");
             //机械费
-            rec.Jxhj = Convert.ToDouble(GetAttributeDouble(node, "Machine"));
+            rec.Jxhj = GetAttributeDouble(node, "Machine");
             //管理费
-            rec.Glfhj = Convert.ToDouble(GetAttributeDouble(node, "Overhead"));
+            rec.Glfhj = GetAttributeDouble(node, "Overhead");
             //风险费
-            rec.Fxfhj = Convert.ToDouble(GetAttributeDouble(node, "RiskRate"));
+            rec.Fxfhj = GetAttributeDouble(node, "RiskRate");
             //措施费
-            rec.Csfhj = Convert.ToDouble(GetAttributeDouble(node, "Preliminaries"));
+            rec.Csfhj = GetAttributeDouble(node, "Preliminaries");
             //安全文明施工费
-            rec.Aqwmsgfhj = Convert.ToDouble(GetAttributeDouble(node, "Safe"));
+            rec.Aqwmsgfhj = GetAttributeDouble(node, "Safe");
             //其他措施费
-            rec.Qtcsfhj = Convert.ToDouble(GetAttributeDouble(node, "OtherPreliminaries"));
+            rec.Qtcsfhj = GetAttributeDouble(node, "OtherPreliminaries");
             //规费
-            rec.Gfhj = Convert.ToDouble(GetAttributeDouble(node, "StatutoryFees"));
+            rec.Gfhj = GetAttributeDouble(node, "StatutoryFees");
             //税金
-            rec.Sjhj = Convert.ToDouble(GetAttributeDouble(node, "Tax"));
+            rec.Sjhj = GetAttributeDouble(node, "Tax");
             //利润
-            rec.Lrhj = Convert.ToDouble(GetAttributeDouble(node, "Profit"));
+            rec.Lrhj = GetAttributeDouble(node, "Profit");
             //暂估材料调价
             rec.Zgclhj = GetAttributeDouble(node, "Appraisal");
             //工日数量
-            rec.Grslhj = Convert.ToDouble(GetAttributeDouble(node, "LaborQuantity"));
+            rec.Grslhj = GetAttributeDouble(node, "LaborQuantity");
         }
 
         /// <summary>
@@ -1357,8 +1357,8 @@ namespace CostStandardMgr.FormatData
                     rec.Name = xe.GetAttribute("Name");
                     rec.Gssm = xe.GetAttribute("CalcBasis");
                     rec.Jss = xe.GetAttribute("Formula");
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     rec.FyVar = xe.GetAttribute("CalcVariable");
                     rec.Fylb = xe.GetAttribute("KindCode");
@@ -1470,9 +1470,9 @@ namespace CostStandardMgr.FormatData
                         brec.Mc = bxe.GetAttribute("Name");
                         brec.Gs = bxe.GetAttribute("Formula");
                         brec.Gssm = bxe.GetAttribute("CalcBasis");
-                        brec.Fl = Convert.ToDouble(GetAttributeDouble(bxe, "Rate"));
-                        brec.Dj = Convert.ToDouble(GetAttributeDouble(bxe, "Price"));
-                        brec.Hj = Convert.ToDouble(GetAttributeDouble(bxe, "Total"));
+                        brec.Fl = GetAttributeDouble(bxe, "Rate");
+                        brec.Dj = GetAttributeDouble(bxe, "Price");
+                        brec.Hj = GetAttributeDouble(bxe, "Total");
                         // The per-item Decimal attribute is kept as text in Ext1.
                         brec.Ext1 = bxe.GetAttribute("Decimal");
                         brec.Bz = bxe.GetAttribute("Remark");
@@ -1553,7 +1553,7 @@ namespace CostStandardMgr.FormatData
             rec.Deep = 1;
             rec.Bh = node.GetAttribute("Code");
             rec.Name = node.GetAttribute("Name");
-            rec.Je = Convert.ToDouble(GetAttributeDouble(node, "Total"));
+            rec.Je = GetAttributeDouble(node, "Total");
             rec.Bz = node.GetAttribute("Remark");
             tbl.Add(rec);
             // The summary row is passed as the parent, so the items start at level 2.
@@ -1576,9 +1576,9 @@ namespace CostStandardMgr.FormatData
                 rec.FyVar = xe.GetAttribute("CalcVariable");
                 rec.Dw = xe.GetAttribute("Unit");
                 rec.Ext1 = xe.GetAttribute("Specification");
-                rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
-                rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                rec.Gcl = GetAttributeDouble(xe, "Quantity");
+                rec.Dj = GetAttributeDouble(xe, "Price");
+                rec.Je = GetAttributeDouble(xe, "Total");
                 rec.Ext2 = xe.GetAttribute("Kind");
                 rec.Bz = xe.GetAttribute("Remark");
                 tbl.Add(rec);
@@ -1612,9 +1612,9 @@ namespace CostStandardMgr.FormatData
                 rec.Name = xe.GetAttribute("Name");
                 rec.Gssm = xe.GetAttribute("CalcBasis");
                 rec.Jss = xe.GetAttribute("Formula");
-                rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                rec.Dj = GetAttributeDouble(xe, "Price");
+                rec.Fl = GetAttributeDouble(xe, "Rate");
+                rec.Je = GetAttributeDouble(xe, "Total");
                 rec.Bz = xe.GetAttribute("Remark");
                 tbl.Add(rec);
                 AppendSbgzfChargeRec(xe, tbl, rec);
@@ -1676,12 +1676,12 @@ namespace CostStandardMgr.FormatData
                 rec.Mc = xe.GetAttribute("Name");
                 rec.Gg = xe.GetAttribute("Model");
                 rec.Dw = xe.GetAttribute("Unit");
-                rec.Ysj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                rec.Qrdj = Convert.ToDouble(GetAttributeDouble(xe, "ResClassValue"));
-                rec.Sl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
-                rec.Hj = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
-                rec.ShuiLv = Convert.ToDouble(GetAttributeDouble(xe, "ProviderRate"));
-                rec.Dej = Convert.ToDouble(GetAttributeDouble(xe, "ProviderBase"));
+                rec.Ysj = GetAttributeDouble(xe, "Price");
+                rec.Qrdj = GetAttributeDouble(xe, "ResClassValue");
+                rec.Sl = GetAttributeDouble(xe, "Quantity");
+                rec.Hj = GetAttributeDouble(xe, "Total");
+                rec.ShuiLv = GetAttributeDouble(xe, "ProviderRate");
+                rec.Dej = GetAttributeDouble(xe, "ProviderBase");
                 rec.Ext1 = xe.GetAttribute("Delivery");
                 rec.Ext2 = xe.GetAttribute("DeliPlace");
                 rec.Cd = xe.GetAttribute("ProducingArea");
@@ -1707,7 +1707,7 @@ namespace CostStandardMgr.FormatData
             pRec.Deep = 1;
             pRec.Bh = node.GetAttribute("Code");
             pRec.Name = node.GetAttribute("Name");
-            pRec.Je = Convert.ToDouble(GetAttributeDouble(node, "Total"));
+            pRec.Je = GetAttributeDouble(node, "Total");
             pRec.Bz = node.GetAttribute("Remark");
             tbl.Add(pRec);
             Action<XmlElement, uFyData> AppendYbfyhzRec = null;
@@ -1726,12 +1726,12 @@ namespace CostStandardMgr.FormatData
                     rec.FyVar = xe.GetAttribute("CalcVariable");
                     rec.Name = xe.GetAttribute("Name");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("CalcBasis");
                     rec.Jss = xe.GetAttribute("Formula");
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     // Here the item's Code is kept in Ext2, because Number already fills Bh.
                     rec.Ext2 = xe.GetAttribute("Code");
                     rec.Fylb = xe.GetAttribute("Kind");
@@ -1757,7 +1757,7 @@ namespace CostStandardMgr.FormatData
             pRec.Deep = 1;
             pRec.Bh = node.GetAttribute("Code");
             pRec.Name = node.GetAttribute("Name");
-            pRec.Je = Convert.ToDouble(GetAttributeDouble(node, "Total"));
+            pRec.Je = GetAttributeDouble(node, "Total");
             pRec.Bz = node.GetAttribute("Remark");
             tbl.Add(pRec);
             Action<XmlElement, uFyData> AppendQtfyhzRec = null;
@@ -1776,12 +1776,12 @@ namespace CostStandardMgr.FormatData
                     rec.FyVar = xe.GetAttribute("CalcVariable");
                     rec.Name = xe.GetAttribute("Name");
                     rec.Dw = xe.GetAttribute("Unit");
-                    rec.Gcl = Convert.ToDouble(GetAttributeDouble(xe, "Quantity"));
+                    rec.Gcl = GetAttributeDouble(xe, "Quantity");
                     rec.Gssm = xe.GetAttribute("CalcBasis");
                     rec.Jss = xe.GetAttribute("Formula");
-                    rec.Dj = Convert.ToDouble(GetAttributeDouble(xe, "Price"));
-                    rec.Fl = Convert.ToDouble(GetAttributeDouble(xe, "Rate"));
-                    rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                    rec.Dj = GetAttributeDouble(xe, "Price");
+                    rec.Fl = GetAttributeDouble(xe, "Rate");
+                    rec.Je = GetAttributeDouble(xe, "Total");
                     rec.Bz = xe.GetAttribute("Remark");
                     tbl.Add(rec);
                     AppendQtfyhzRec(xe, rec);
@@ -1813,7 +1813,7 @@ namespace CostStandardMgr.FormatData
                             rec.Deep = 1;
                         rec.Bh = xe.GetAttribute("Code");
                         rec.Name = xe.GetAttribute("Name");
-                        rec.Je = Convert.ToDouble(GetAttributeDouble(xe, "Total"));
+                        rec.Je = GetAttributeDouble(xe, "Total");
                         rec.Bz = xe.GetAttribute("Remark");
                         tbl.Add(rec);
                         AppendXmfyhzRec(xe, rec);
