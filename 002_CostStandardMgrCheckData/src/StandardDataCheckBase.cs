@@ -590,7 +590,7 @@ namespace CostStandardMgr.CheckData
                     // CSB1 records are checked only for duplicate codes and missing content.
                     // Length, numeric, unit-price and composition checks apply to the other
                     // tables.
-                    if (((uTblBase)jjb).TableName != "CSB1")
+                    if (jjb.TableName != "CSB1")
                     {
                         resultData = CheckDataExists(_CheckResultList, 102, checkType);
                         if (resultData.Condition == null || resultData.Condition.Split(new char[] { ',' }).Contains(_CalcType))
@@ -625,7 +625,7 @@ namespace CostStandardMgr.CheckData
                     }
                     // Runs for CSB1 records only. For tables other than CSB1, the content check
                     // on item 104 has already run above.
-                    if (((uTblBase)jjb).TableName == "CSB1")
+                    if (jjb.TableName == "CSB1")
                     {
                         resultData = CheckDataExists(_CheckResultList, 104, checkType);
                         if (resultData.Condition == null || resultData.Condition.Split(new char[] { ',' }).Contains(_CalcType))
@@ -977,7 +977,7 @@ namespace CostStandardMgr.CheckData
         }
         // Unit, quantity and item-feature checks are skipped for CSB1, so a CSB1 record is
         // reported only when its name is empty.
-        if (((uTblBase)tbl).TableName != "CSB1")
+        if (tbl.TableName != "CSB1")
         {
             if (string.IsNullOrEmpty(qdDeData.Dw))
             {

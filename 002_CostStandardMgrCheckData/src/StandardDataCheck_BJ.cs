@@ -151,13 +151,13 @@ namespace CostStandardMgr.CheckData
             uClDataTbl clTbl = doc.TableByName("CLB") as uClDataTbl;
             if (clTbl != null && qdTbl != null)
             {
-                // The _Qdtype cast goes through int, so Qdtype must be convertible to int. Rows of
-                // any other type, such as bill items, are skipped.
+                // Only quota rows are checked. Rows of any other type, such as bill items, are
+                // skipped.
                 for (int i = 0; i < qdTbl.Count; i++)
                 {
                     uQdDeData recData = qdTbl[i] as uQdDeData;
 
-                    if (((_Qdtype)(int)recData.Qdtype) != _Qdtype.Qdtype_de)
+                    if (((_Qdtype)recData.Qdtype) != _Qdtype.Qdtype_de)
                     {
                         continue;
                     }

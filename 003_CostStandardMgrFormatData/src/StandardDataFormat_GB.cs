@@ -92,56 +92,56 @@ namespace CostStandardMgr.FormatData
             XmlElement xmlNodeTemp;
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("SystemInfo");
             if (xmlNodeTemp != null)
-                FormatXtxxXml((XmlElement)xmlNodeTemp, doc);
+                FormatXtxxXml(xmlNodeTemp, doc);
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionInfo/Option");
             if (xmlNodeTemp != null)
-                FormatFyjdXml((XmlElement)xmlNodeTemp, doc);
+                FormatFyjdXml(xmlNodeTemp, doc);
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionInfo/ProjectInfo");
             if (xmlNodeTemp != null)
-                FormatGgyjsxxXml((XmlElement)xmlNodeTemp, doc);
+                FormatGgyjsxxXml(xmlNodeTemp, doc);
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionInfo/TendererInfo");
             if (xmlNodeTemp != null)
-                FormatZtbxxXml((XmlElement)xmlNodeTemp, doc);
+                FormatZtbxxXml(xmlNodeTemp, doc);
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionInfo/BidderInfo");
             // TendererInfo and BidderInfo share one ZTBXX table. The second call finds it by name
             // and adds its own parent record under it.
             if (xmlNodeTemp != null)
-                FormatZtbxxXml((XmlElement)xmlNodeTemp, doc);
+                FormatZtbxxXml(xmlNodeTemp, doc);
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionInfo/AttrInfo");
             if (xmlNodeTemp != null)
-                FormatGctzxxXml((XmlElement)xmlNodeTemp, doc);
+                FormatGctzxxXml(xmlNodeTemp, doc);
             //补充信息
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionInfo/AddiInfo");
             if (xmlNodeTemp != null)
-                FormatFjxxXml((XmlElement)xmlNodeTemp, doc);
+                FormatFjxxXml(xmlNodeTemp, doc);
             //工程费用汇总
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("SummaryOfCost");
             if (xmlNodeTemp != null)
-                FormatGchzXml((XmlElement)xmlNodeTemp, doc);
+                FormatGchzXml(xmlNodeTemp, doc);
             //工程费用表
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/ConstructionCost");
             if (xmlNodeTemp != null)
-                FormatGcfyXml((XmlElement)xmlNodeTemp, doc);
+                FormatGcfyXml(xmlNodeTemp, doc);
             //工程基他费表
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/OtherInvestmentOfConstructionProject");
             if (xmlNodeTemp != null)
-                FormatQtfyhzXml((XmlElement)xmlNodeTemp, doc);
+                FormatQtfyhzXml(xmlNodeTemp, doc);
             //预备费表
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/ContingencyFee");
             if (xmlNodeTemp != null)
-                FormatYbfyhzXml((XmlElement)xmlNodeTemp, doc);
+                FormatYbfyhzXml(xmlNodeTemp, doc);
             //建设期利息表
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/InterestDuringConstructionPeriod");
             if (xmlNodeTemp != null)
-                FormatJsqlxXml((XmlElement)xmlNodeTemp, doc);
+                FormatJsqlxXml(xmlNodeTemp, doc);
             //流动资金表
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/InitialWorkingCapital");
             if (xmlNodeTemp != null)
-                FormatLdzjXml((XmlElement)xmlNodeTemp, doc);
+                FormatLdzjXml(xmlNodeTemp, doc);
             //固定资产投资节省表
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/RegulationTaxOfFixedAssetsInvestment");
             if (xmlNodeTemp != null)
-                ForamtGdzctztjsXml((XmlElement)xmlNodeTemp, doc);
+                ForamtGdzctztjsXml(xmlNodeTemp, doc);
             //独立工程
             // Every SectionalWorks under this path is passed in turn. Its nested
             // SectionalWorks and UnitWorks are reached through the recursion in ForamtDxgcXml.

@@ -76,7 +76,7 @@ namespace CostStandardMgr.FormatData
             // Deep.
             xmDoc.Deep = 1;
             xmDoc.GcTag = "ZGC";
-            (sjDoc as DataList).Add(xmDoc);
+            sjDoc.Add(xmDoc);
             sjDoc.XmName = xmNode.GetAttribute("Name");
             sjDoc.Xmbm = xmNode.GetAttribute("Number");
             sjDoc.Bdmc = xmNode.GetAttribute("Segment");
@@ -92,7 +92,7 @@ namespace CostStandardMgr.FormatData
                 uDynCellData rec = new uDynCellData();
                 rec.Mc = xnode.Name;
                 rec.Value = xnode.Value;
-                (sjDoc.Exts as DataList).Add(rec);
+                sjDoc.Exts.Add(rec);
             }
             //系统信息
             var p = xmNode.SelectSingleNode("SystemInfo");
@@ -171,7 +171,7 @@ namespace CostStandardMgr.FormatData
             xmDoc.Deep = pDoc.Deep + 1;
             xmDoc.DocName = node.GetAttribute("Name");
             xmDoc.GcTag = "DXGC";
-            (sjDoc as DataList).Add(xmDoc);
+            sjDoc.Add(xmDoc);
             xmDoc.Gcmc = node.GetAttribute("Name");
             xmDoc.Gcgm = node.GetAttribute("Scale");
             foreach (XmlNode xnode in node.Attributes)
@@ -179,7 +179,7 @@ namespace CostStandardMgr.FormatData
                 uDynCellData rec = new uDynCellData();
                 rec.Mc = xnode.Name;
                 rec.Value = xnode.Value;
-                (xmDoc.Exts as DataList).Add(rec);
+                xmDoc.Exts.Add(rec);
             }
             //项目费用汇总
             XmlNode p = node.SelectSingleNode("ProjectCosts");
@@ -215,13 +215,13 @@ namespace CostStandardMgr.FormatData
             xmDoc.DocName = node.GetAttribute("Name");
             xmDoc.Gcgm = node.GetAttribute("Scale");
             xmDoc.GcTag = "DWGC";
-            (sjDoc as DataList).Add(xmDoc);
+            sjDoc.Add(xmDoc);
             foreach (XmlNode xnode in node.Attributes)
             {
                 uDynCellData rec = new uDynCellData();
                 rec.Mc = xnode.Name;
                 rec.Value = xnode.Value;
-                (xmDoc.Exts as DataList).Add(rec);
+                xmDoc.Exts.Add(rec);
             }
             var fn = node.GetAttribute("RelFileName");
             // If the named entry is missing, the unit keeps only its attributes and gets no
@@ -1223,7 +1223,7 @@ namespace CostStandardMgr.FormatData
                 uDynCellData dynext = new uDynCellData();
                 dynext.Mc = "hssm";
                 dynext.Value = hssm;
-                (newRec.Exts as DataList).Add(dynext);
+                newRec.Exts.Add(dynext);
                 list.Add(newRec);
 
                 // The recursion runs after the parent is added, so each parent comes before its

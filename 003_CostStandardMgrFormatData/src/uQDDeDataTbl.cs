@@ -190,7 +190,7 @@ namespace CostStandardMgr.FormatData
                     {
                         foreach (uDeClData mxRec in qdrec.Clmx)
                         {
-                            uDeClData mxRec2 = (uDeClData)rec.Clmx.Cast<uDeClData>().FirstOrDefault(x => x.Dm == mxRec.Dm);
+                            uDeClData mxRec2 = rec.Clmx.Cast<uDeClData>().FirstOrDefault(x => x.Dm == mxRec.Dm);
                             if (mxRec2 == null)
                             {
                                 mxRec2 = new uDeClData { Dm = mxRec.Dm };
