@@ -479,7 +479,7 @@ namespace CostStandardMgr.CheckData
             uQDDeDataTbl l_Tbl = doc.TableByName(TblName) as uQDDeDataTbl;
             foreach (uQdDeData l_Data in l_Tbl)
             {
-                if (l_Data.Qdtype == 2)
+                if (l_Data.Qdtype == (int)_Qdtype.Qdtype_qd)
                 {
                     sum += l_Data.Hj;
                 }

@@ -1211,7 +1211,7 @@ namespace CostStandardMgr.FormatData
             {
                 pRec = new uQdDeData();
                 pRec.Xmmc = "单价措施项目";
-                pRec.Qdtype = 1;
+                pRec.Qdtype = (int)_Qdtype.Qdtype_fb;
                 pRec.Deep = 1;
 
                 AppendJbfyToRec(xNode as XmlElement, pRec);
@@ -1258,7 +1258,7 @@ namespace CostStandardMgr.FormatData
             {
                 pRec = new uQdDeData();
                 pRec.Xmmc = "总价措施项目";
-                pRec.Qdtype = 1;
+                pRec.Qdtype = (int)_Qdtype.Qdtype_fb;
                 pRec.Deep = 1;
 
                 AppendJbfyToRec(xNode as XmlElement, pRec);
@@ -1304,7 +1304,7 @@ namespace CostStandardMgr.FormatData
             {
                 pRec = new uQdDeData();
                 pRec.Xmmc = "分部分项合计行";
-                pRec.Qdtype = 5;
+                pRec.Qdtype = (int)_Qdtype.Qdtype_Total;
                 pRec.Deep = 1;
 
                 AppendJbfyToRec(xNode as XmlElement, pRec);
@@ -1374,7 +1374,7 @@ namespace CostStandardMgr.FormatData
             rec.Bz = node.GetAttribute("Remark");//备注
             // Qdtype marks the row kind in the bill tables: 1 for divisions and measure totals, 2
             // for bill items, 3 for norms, 5 for the bill-totals row.
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
 
             //【分部项目】分部下面的费用项
@@ -1434,7 +1434,7 @@ namespace CostStandardMgr.FormatData
             rec.Klb = node.GetAttribute("ListingIdentity");//可打分标识码
             rec.Bz = node.GetAttribute("Remark");
 
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(rec);
 
             //计价清单项目的单价费用
@@ -1489,7 +1489,7 @@ namespace CostStandardMgr.FormatData
             rec.Djjsbid = node.GetAttribute("ChargeID");//单价计算表id
             rec.Bz = node.GetAttribute("Remark");//备注
 
-            rec.Qdtype = 3;
+            rec.Qdtype = (int)_Qdtype.Qdtype_de;
             tbl.Add(rec);
 
             //定额的单价费用

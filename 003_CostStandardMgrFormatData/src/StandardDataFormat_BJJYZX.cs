@@ -596,7 +596,7 @@ namespace CostStandardMgr.FormatData
             qdRec.Deh = node.GetAttribute("编码");
             qdRec.Xmmc = node.GetAttribute("名称");
             qdRec.Hj = GetAttributeDouble(node, "金额");
-            qdRec.Qdtype = 1;
+            qdRec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(qdRec);
             
                     foreach (XmlNode snode in node.ChildNodes)
@@ -664,7 +664,7 @@ namespace CostStandardMgr.FormatData
             qdRec.Wjjhj = qdRec.Wjjdj * qdRec.Gcl;
 
 
-            qdRec.Qdtype = 2;
+            qdRec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(qdRec);
 
             XmlElement xmtznode = (XmlElement)node.SelectSingleNode("项目特征列表");
@@ -775,7 +775,7 @@ namespace CostStandardMgr.FormatData
 
             qdRec.Hssm = node.GetAttribute("换算描述");
 
-            qdRec.Qdtype = 3;
+            qdRec.Qdtype = (int)_Qdtype.Qdtype_de;
             tbl.Add(qdRec);
 
             XmlElement xhlxmNode = (XmlElement)node.SelectSingleNode("消耗量表");
@@ -938,7 +938,7 @@ namespace CostStandardMgr.FormatData
             qdRec.Deh = node.GetAttribute("编码");
             qdRec.Xmmc = node.GetAttribute("名称");
             qdRec.Hj = GetAttributeDouble(node, "金额");
-            qdRec.Qdtype = 1;
+            qdRec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(qdRec);
             
                     foreach (XmlNode snode in node.ChildNodes)
@@ -984,7 +984,7 @@ namespace CostStandardMgr.FormatData
 
             qdRec.Ext1 = node.GetAttribute("措施子目类别");
             qdRec.Fylb = node.GetAttribute("措施子目费用类别");
-            qdRec.Qdtype = 2;
+            qdRec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(qdRec);
 
             XmlElement xmtznode = (XmlElement)node.SelectSingleNode("项目特征列表");
@@ -1029,7 +1029,7 @@ namespace CostStandardMgr.FormatData
             XmlElement zjshzNode = (XmlElement)node.SelectSingleNode("子措施组价");
             if (zjshzNode != null)
             {
-                qdRec.Qdtype = 1;
+                qdRec.Qdtype = (int)_Qdtype.Qdtype_fb;
                 XmlNodeList nodeList = zjshzNode.SelectNodes("措施子目");
                 foreach (XmlNode snode in nodeList)
                 {

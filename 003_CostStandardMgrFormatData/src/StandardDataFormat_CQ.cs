@@ -203,7 +203,7 @@ namespace CostStandardMgr.FormatData
                 XmlElement subNode = (XmlElement)cnode;
                 uQdDeData data = new uQdDeData();
                 data.Deep = 1;
-                data.Qdtype = 2;
+                data.Qdtype = (int)_Qdtype.Qdtype_qd;
                 data.Deh = subNode.GetAttribute("项目编码");
                 data.Xmmc = subNode.GetAttribute("项目名称");
                 data.Dw = subNode.GetAttribute("单位");
@@ -466,7 +466,7 @@ namespace CostStandardMgr.FormatData
             rec.Deh = node.GetAttribute("编号");
             rec.Xmmc = node.GetAttribute("名称");
             rec.Bz = node.GetAttribute("备注");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
             foreach (XmlNode cnode in node.ChildNodes)
             {
@@ -511,7 +511,7 @@ namespace CostStandardMgr.FormatData
                 if (rec.Dj == 0) rec.Dj = rec.Zgxj;
                 if (rec.Zgxj == 0) rec.Zgxj = rec.Dj;
             }
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(rec);
 
             XmlElement fyclNode = (XmlElement)node.SelectSingleNode("费用组成");
@@ -635,7 +635,7 @@ namespace CostStandardMgr.FormatData
             rec.Hssm = node.GetAttribute("换算描述");
             rec.Bz = node.GetAttribute("备注");
             rec.ExtB2 = GetAttributeBoolean(node, "分包标志");
-            rec.Qdtype = 3;
+            rec.Qdtype = (int)_Qdtype.Qdtype_de;
             tbl.Add(rec);
             XmlElement fyclNode = (XmlElement)node.SelectSingleNode("费用组成");
             if (fyclNode != null) AppendFyzcToRec(fyclNode, rec);
@@ -700,7 +700,7 @@ namespace CostStandardMgr.FormatData
             rec.Deh = node.GetAttribute("编码");
             rec.Xmmc = node.GetAttribute("名称");
             rec.Bz = node.GetAttribute("备注");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
             foreach (XmlNode cnode in node.ChildNodes)
             {
@@ -731,7 +731,7 @@ namespace CostStandardMgr.FormatData
             rec.Bz = node.GetAttribute("备注");
             rec.ExtB1 = GetAttributeBoolean(node, "暂估价标志");
             rec.Fylb = node.GetAttribute("费用类别");
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(rec);
         }
         /// <summary>
@@ -768,7 +768,7 @@ namespace CostStandardMgr.FormatData
             if (pRec != null) rec.Deep = pRec.Deep + 1; else rec.Deep = 1;
             rec.Deh = node.GetAttribute("编号");
             rec.Xmmc = node.GetAttribute("名称");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
 
             foreach (XmlNode cnode in node.ChildNodes)

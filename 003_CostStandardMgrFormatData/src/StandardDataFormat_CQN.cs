@@ -195,7 +195,7 @@ namespace CostStandardMgr.FormatData
                 rec.Deep = 1;
                 // Summary rows are tagged as bill items (type 2) so they match the bill rows in
                 // the 分部分项 table.
-                rec.Qdtype = 2;
+                rec.Qdtype = (int)_Qdtype.Qdtype_qd;
                 rec.Deh = en.GetAttribute("项目编码");
                 rec.Xmmc = en.GetAttribute("项目名称");
                 rec.Dw = en.GetAttribute("单位");
@@ -466,7 +466,7 @@ namespace CostStandardMgr.FormatData
             rec.Xmmc = node.GetAttribute("名称");
             rec.Bz = node.GetAttribute("备注");
             // Qdtype marks the row kind: 1 is a section, 2 is a bill item, 3 is a quota sub-item.
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
             foreach (XmlNode node_gc in node.ChildNodes)
             {
@@ -507,7 +507,7 @@ namespace CostStandardMgr.FormatData
                 if (rec.Zgxj == 0) rec.Zgxj = rec.Dj;
             }
                                     
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             // The bill row is added before its quota rows, so the quotas follow it in the table.
             tbl.Add(rec);
             //费用组成
@@ -633,7 +633,7 @@ namespace CostStandardMgr.FormatData
             rec.Bz = node.GetAttribute("备注");
             rec.ExtB2 = GetAttributeBoolean(node, "分包标志");
             
-            rec.Qdtype = 3;
+            rec.Qdtype = (int)_Qdtype.Qdtype_de;
             tbl.Add(rec);
             //费用组成;
             XmlElement n_fycf = (XmlElement)node.SelectSingleNode("费用组成");
@@ -704,7 +704,7 @@ namespace CostStandardMgr.FormatData
             rec.Deh = node.GetAttribute("编码");
             rec.Xmmc = node.GetAttribute("名称");
             rec.Bz = node.GetAttribute("备注");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
             foreach (XmlNode node_gc in node.ChildNodes)
             {
@@ -736,7 +736,7 @@ namespace CostStandardMgr.FormatData
             rec.Hj = GetAttributeDouble(node, "金额");
             rec.Bz = node.GetAttribute("备注");
             rec.ExtB1 = GetAttributeBoolean(node, "暂估价标志");
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(rec);
            
         }
@@ -775,7 +775,7 @@ namespace CostStandardMgr.FormatData
             // Technical measure categories keep no 备注, unlike the other category parsers.
             rec.Deh = node.GetAttribute("编号");
             rec.Xmmc = node.GetAttribute("名称");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
             foreach (XmlNode node_gc in node.ChildNodes)
             {

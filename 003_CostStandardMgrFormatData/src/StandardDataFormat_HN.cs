@@ -928,7 +928,7 @@ namespace CostStandardMgr.FormatData
                 rec1.Xmmc = "单价措施项目";
                 // The Qdtype codes used here are 1 for a division or total row, 2 for a list item,
                 // 3 for a norm, and 5 for the bill total row.
-                rec1.Qdtype = 1;
+                rec1.Qdtype = (int)_Qdtype.Qdtype_fb;
                 rec1.Deep = 1;
                 AppendJbfyToRec(p as XmlElement, rec1);
                 tbl.Add(rec1);
@@ -969,7 +969,7 @@ namespace CostStandardMgr.FormatData
             {
                 rec1 = new uQdDeData();
                 rec1.Xmmc = "总价措施项目";
-                rec1.Qdtype = 1;
+                rec1.Qdtype = (int)_Qdtype.Qdtype_fb;
                 rec1.Deep = 1;
                 AppendJbfyToRec(p as XmlElement, rec1);
                 tbl.Add(rec1);
@@ -1012,7 +1012,7 @@ namespace CostStandardMgr.FormatData
                 rec1.Xmmc = "分部分项合计行";
                 // The bill total row uses type 5, which sets it apart from the type-1 total rows
                 // of the measures tables.
-                rec1.Qdtype = 5;
+                rec1.Qdtype = (int)_Qdtype.Qdtype_Total;
                 rec1.Deep = 1;
                 AppendJbfyToRec(p as XmlElement, rec1);
                 // The fee-category code "100201" is matched against Fylb, which comes from
@@ -1075,7 +1075,7 @@ namespace CostStandardMgr.FormatData
             rec.Hj = GetAttributeDouble(node, "Total");
             rec.Ext1 = node.GetAttribute("CostIndex");
             rec.Fylb = node.GetAttribute("TotalCode"); ;
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             // The row is added before its Costs and children are read. Its children then follow it
             // directly in the table.
             tbl.Add(rec);
@@ -1132,7 +1132,7 @@ namespace CostStandardMgr.FormatData
             rec.Zy = node.GetAttribute("Specialty");
             rec.Klb = node.GetAttribute("ListingIdentity");
             rec.Ext16 = node.GetAttribute("CalcType");  //单价计算方式
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(rec);
             //单价费用
             XmlElement xe = node.SelectSingleNode("PriceCost") as XmlElement;
@@ -1179,7 +1179,7 @@ namespace CostStandardMgr.FormatData
             rec.Djjsbid = node.GetAttribute("ChargeID");
             rec.Bz = node.GetAttribute("Remark");
             rec.Klb = node.GetAttribute("NormIdentity");
-            rec.Qdtype = 3;
+            rec.Qdtype = (int)_Qdtype.Qdtype_de;
             tbl.Add(rec);
             //单价费用
             XmlElement xe = node.SelectSingleNode("PriceCost") as XmlElement;

@@ -751,7 +751,7 @@ namespace CostStandardMgr.FormatData
                 ddata.Gcl = GetAttributeDouble(onode, "工程量");
                 // The Qdtype values used in these tables are: 1 for divisions, 2 for bill or
                 // measure items, and 3 for quota lines.
-                ddata.Qdtype = 2;
+                ddata.Qdtype = (int)_Qdtype.Qdtype_qd;
                 tbl.Add(ddata);
                 XmlNodeList qdnodes = onode.SelectNodes("材料及设备耗量明细");
                 foreach (XmlNode qdnode in qdnodes)
@@ -858,7 +858,7 @@ namespace CostStandardMgr.FormatData
             rec.Ext12 = node.GetAttribute("调整后金额");
 
             XmlElement tnode;
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             // The item row is added before its quota lines, so quota lines follow their bill item
             // in the flat table.
             tbl.Add(rec);
@@ -930,7 +930,7 @@ namespace CostStandardMgr.FormatData
             rec.Deh = node.GetAttribute("项目编码");
             rec.Xmmc = node.GetAttribute("项目名称");
             rec.Bz = node.GetAttribute("备注");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             // The division row goes in before its children so that it precedes them in the flat
             // table.
             tbl.Add(rec);
@@ -1006,7 +1006,7 @@ namespace CostStandardMgr.FormatData
             rec.Deh = node.GetAttribute("项目编码");
             rec.Xmmc = node.GetAttribute("项目名称");
             rec.Bz = node.GetAttribute("备注");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
             XmlElement tnode = (XmlElement)node.SelectSingleNode("分部费用");
             if (tnode != null) AppendFbfyToRec(tnode, rec);
@@ -1052,7 +1052,7 @@ namespace CostStandardMgr.FormatData
             rec.Ext8 = node.GetAttribute("已标价管理费");
             rec.Ext9 = node.GetAttribute("已标价利润");
             rec.Ext10 = node.GetAttribute("总价措施取费基数");
-            rec.Qdtype = 2;
+            rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(rec);
             XmlElement tnode = (XmlElement)node.SelectSingleNode("费用组成");
             if (tnode != null) AppendFyzcToRec(tnode, rec);
@@ -1184,7 +1184,7 @@ namespace CostStandardMgr.FormatData
             XmlElement tnode;
             // The row is added before the 费用组成 and 工料机组成 data are filled in. They are read into
             // the same record.
-            rec.Qdtype = 3;
+            rec.Qdtype = (int)_Qdtype.Qdtype_de;
             tbl.Add(rec);
             tnode = (XmlElement)node.SelectSingleNode("费用组成");
             if (tnode != null) AppendFyzcToRec(tnode, rec);
@@ -1235,7 +1235,7 @@ namespace CostStandardMgr.FormatData
             rec.Dw = node.GetAttribute("单位");
             rec.Gcl = GetAttributeDouble(node, "工程量");
             rec.Bz = node.GetAttribute("备注");
-            rec.Qdtype = 1;
+            rec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(rec);
             XmlElement tnode = (XmlElement)node.SelectSingleNode("分部费用");
             if (tnode != null) AppendFbfyToRec(tnode, rec);

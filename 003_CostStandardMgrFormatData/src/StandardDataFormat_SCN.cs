@@ -880,7 +880,7 @@ namespace CostStandardMgr.FormatData
                 decRec.Xmmc = cNode.GetAttribute("项目名称");
                 decRec.Dw = cNode.GetAttribute("计量单位");
                 decRec.Gcl = GetAttributeDouble(cNode, "工程量");
-                decRec.Qdtype = 2;
+                decRec.Qdtype = (int)_Qdtype.Qdtype_qd;
                 tbl.Add(decRec);
                 XmlNodeList clmxNodes = cNode.SelectNodes("材料及设备耗量明细");
                 foreach (XmlNode mxNode1 in clmxNodes)
@@ -1002,7 +1002,7 @@ namespace CostStandardMgr.FormatData
             decRec.Ext7 = node.GetAttribute("其他信息");
             decRec.Ext8 = node.GetAttribute("调整费率");
             decRec.Ext9 = node.GetAttribute("调整后金额");
-            decRec.Qdtype = 2;
+            decRec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(decRec);
 
             XmlElement fyzcNode = (XmlElement)node.SelectSingleNode("费用组成");
@@ -1085,7 +1085,7 @@ namespace CostStandardMgr.FormatData
             decRec.Deh = node.GetAttribute("项目编码");
             decRec.Xmmc = node.GetAttribute("项目名称");
             decRec.Bz = node.GetAttribute("备注");
-            decRec.Qdtype = 1;
+            decRec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(decRec);
 
             XmlElement fyzcNode = (XmlElement)node.SelectSingleNode("分部费用");
@@ -1186,7 +1186,7 @@ namespace CostStandardMgr.FormatData
             decRec.Deh = node.GetAttribute("项目编码");
             decRec.Xmmc = node.GetAttribute("项目名称");
             decRec.Bz = node.GetAttribute("备注");
-            decRec.Qdtype = 1;
+            decRec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(decRec);
 
             XmlElement fyzcNode = (XmlElement)node.SelectSingleNode("分部费用");
@@ -1240,7 +1240,7 @@ namespace CostStandardMgr.FormatData
             decRec.Ext5 = node.GetAttribute("已标价施工机具使用费");
             decRec.Ext6 = node.GetAttribute("已标价综合费");
             decRec.Ext7 = node.GetAttribute("其他信息");
-            decRec.Qdtype = 2;
+            decRec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(decRec);
 
             XmlElement fyzcNode = (XmlElement)node.SelectSingleNode("费用组成");
@@ -1365,7 +1365,7 @@ namespace CostStandardMgr.FormatData
             decRec.Bz = node.GetAttribute("备注");
             decRec.Klb = node.GetAttribute("定额专业类别");
             decRec.Ext7 = node.GetAttribute("其他信息");
-            decRec.Qdtype = 3;
+            decRec.Qdtype = (int)_Qdtype.Qdtype_de;
             tbl.Add(decRec);
 
             XmlElement fyzcNode = (XmlElement)node.SelectSingleNode("费用组成");
@@ -1422,7 +1422,7 @@ namespace CostStandardMgr.FormatData
             decRec.Deh = node.GetAttribute("项目编码");
             decRec.Xmmc = node.GetAttribute("项目名称");
             decRec.Bz = node.GetAttribute("备注");
-            decRec.Qdtype = 1;
+            decRec.Qdtype = (int)_Qdtype.Qdtype_fb;
             tbl.Add(decRec);
 
             XmlElement fyzcNode = (XmlElement)node.SelectSingleNode("分部费用");
