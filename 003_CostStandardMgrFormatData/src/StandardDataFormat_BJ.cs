@@ -148,7 +148,7 @@ namespace CostStandardMgr.FormatData
                         switch (cNode.Name)
                         {
                             case "SectionalWorks":
-                                ForamtDxgcXml(cNode as XmlElement, sjDoc, datDoc, stg);
+                                FormatDxgcXml(cNode as XmlElement, sjDoc, datDoc, stg);
                                 break;
                             case "UnitWorksRelFileName":
                                 FormatDwgcXml(cNode as XmlElement, sjDoc, datDoc, stg);
@@ -305,7 +305,7 @@ namespace CostStandardMgr.FormatData
         /// <param name="sjDoc"></param>
         /// <param name="pDoc"></param>
         /// <param name="stg"></param>
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc,
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc,
             ZipStorageFile stg)
         {
             //创建单项工程数据文档信息
@@ -346,7 +346,7 @@ namespace CostStandardMgr.FormatData
                     switch (cNode.Name)
                     {
                         case "SectionalWorks":
-                            ForamtDxgcXml(cNode as XmlElement, sjDoc, datDoc, stg);
+                            FormatDxgcXml(cNode as XmlElement, sjDoc, datDoc, stg);
                             break;
                         case "UnitWorksRelFileName":
                             FormatDwgcXml(cNode as XmlElement, sjDoc, datDoc, stg);

@@ -233,7 +233,7 @@ namespace CostStandardMgr.FormatData
                     {
                         switch (ixm.Name)
                         {
-                            case "单项工程": ForamtDxgcXml((XmlElement)ixm, sjDoc, dataDoc, stg); break;
+                            case "单项工程": FormatDxgcXml((XmlElement)ixm, sjDoc, dataDoc, stg); break;
                             case "单位工程": FormatDwgcXml((XmlElement)ixm, sjDoc, dataDoc, stg); break;
                         }
                     }
@@ -344,7 +344,7 @@ namespace CostStandardMgr.FormatData
             }
         }
 
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc, ZipStorageFile stg)
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc, ZipStorageFile stg)
         {
             uDataDoc dataDoc = new uDataDoc();
             dataDoc.Deep = pDoc.Deep + 1;
@@ -362,7 +362,7 @@ namespace CostStandardMgr.FormatData
                 {
                     switch (ixm.Name)
                     {
-                        case "单项工程": ForamtDxgcXml((XmlElement)ixm, sjDoc, dataDoc, stg); break;
+                        case "单项工程": FormatDxgcXml((XmlElement)ixm, sjDoc, dataDoc, stg); break;
                         case "单位工程": FormatDwgcXml((XmlElement)ixm, sjDoc, dataDoc, stg); break;
                     }
                 }
@@ -422,7 +422,7 @@ namespace CostStandardMgr.FormatData
             if (qdNode != null) FormatFbfxqdXml((XmlElement)qdNode, dataDoc);
 
             XmlNode csqdNode = node.SelectSingleNode("措施项目");
-            if (csqdNode != null) ForamtCsxmXml((XmlElement)csqdNode, dataDoc);
+            if (csqdNode != null) FormatCsxmXml((XmlElement)csqdNode, dataDoc);
 
             FormatQtxmhzXml(node, dataDoc);
 
@@ -881,7 +881,7 @@ namespace CostStandardMgr.FormatData
             return cl;
         }
 
-        private void ForamtCsxmXml(XmlElement node, uDataDoc doc)
+        private void FormatCsxmXml(XmlElement node, uDataDoc doc)
         {
             uQDDeDataTbl tbl = new uQDDeDataTbl();
             tbl.TableName = "CSB1";

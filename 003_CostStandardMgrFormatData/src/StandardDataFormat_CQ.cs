@@ -96,7 +96,7 @@ namespace CostStandardMgr.FormatData
                     switch (cnode.Name)
                     {
                         case "单项工程":
-                            ForamtDxgcXml((XmlElement)cnode, sjDoc, doc);
+                            FormatDxgcXml((XmlElement)cnode, sjDoc, doc);
                             break;
                         case "单位工程":
                             FormatDwgcXml((XmlElement)cnode, sjDoc, doc);
@@ -238,7 +238,7 @@ namespace CostStandardMgr.FormatData
         /// Single-item works can nest inside one another. Each level is one Deep deeper than its
         /// parent and is added to sjDoc before its children, so pre-order is kept.
         /// </summary>
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc)
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc)
         {
             uDataDoc doc = new uDataDoc();
             doc.Deep = pDoc.Deep + 1;
@@ -269,7 +269,7 @@ namespace CostStandardMgr.FormatData
                     switch (cnode.Name)
                     {
                         case "单项工程":
-                            ForamtDxgcXml((XmlElement)cnode, sjDoc, doc);
+                            FormatDxgcXml((XmlElement)cnode, sjDoc, doc);
                             break;
                         case "单位工程":
                             FormatDwgcXml((XmlElement)cnode, sjDoc, doc);

@@ -94,7 +94,7 @@ namespace CostStandardMgr.FormatData
                     switch (node_gc.Name)
                     {
                         case "单项工程": //单项工程
-                            ForamtDxgcXml((XmlElement)node_gc, sjDoc, doc);
+                            FormatDxgcXml((XmlElement)node_gc, sjDoc, doc);
                             break;
                         case "单位工程": //单位工程
                             FormatDwgcXml((XmlElement)node_gc, sjDoc, doc);
@@ -228,7 +228,7 @@ namespace CostStandardMgr.FormatData
             }
         }
         /// <summary>解析单项工程</summary>        
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc)
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc)
         {            
             uDataDoc doc = new uDataDoc();
             doc.Deep = pDoc.Deep + 1;
@@ -260,7 +260,7 @@ namespace CostStandardMgr.FormatData
                     switch (node_gc.Name)
                     {
                         case "单项工程": //单项工程
-                            ForamtDxgcXml((XmlElement)node_gc, sjDoc,doc);
+                            FormatDxgcXml((XmlElement)node_gc, sjDoc,doc);
                             break;
                         case "单位工程": //单位工程
                             FormatDwgcXml((XmlElement)node_gc, sjDoc,doc);

@@ -141,12 +141,12 @@ namespace CostStandardMgr.FormatData
             //固定资产投资节省表
             xmlNodeTemp = (XmlElement)xmNode.SelectSingleNode("ConstructionSummary/RegulationTaxOfFixedAssetsInvestment");
             if (xmlNodeTemp != null)
-                ForamtGdzctztjsXml(xmlNodeTemp, doc);
+                FormatGdzctztjsXml(xmlNodeTemp, doc);
             //独立工程
             // Every SectionalWorks under this path is passed in turn. Its nested
-            // SectionalWorks and UnitWorks are reached through the recursion in ForamtDxgcXml.
+            // SectionalWorks and UnitWorks are reached through the recursion in FormatDxgcXml.
             foreach (XmlNode dxNode in xmNode.SelectNodes("ConstructionSummary/ConstructionCost/ProjectInstallationWorkCost/SectionalWorks"))
-                ForamtDxgcXml((XmlElement)dxNode, sjDoc, doc);
+                FormatDxgcXml((XmlElement)dxNode, sjDoc, doc);
         }
 
         /// <summary>
@@ -545,7 +545,7 @@ namespace CostStandardMgr.FormatData
             {
                 var xn2 = (XmlElement)item;
                 var rec3 = new uFyData();
-                // A null parent, as ForamtDxgcXml passes, gives top-level depth one.
+                // A null parent, as FormatDxgcXml passes, gives top-level depth one.
                 if (pRec != null)
                     rec3.Deep = pRec.Deep + Consts.IntOne;
                 else
@@ -804,7 +804,7 @@ namespace CostStandardMgr.FormatData
             AppendYbfyhzRec(node, rec);
         }
 
-        private void ForamtGdzctztjsXml(XmlElement node, uDataDoc doc)
+        private void FormatGdzctztjsXml(XmlElement node, uDataDoc doc)
         {
             var tbl = new uFyDataTbl();
             tbl.TableName = "GDZCTZFXTJS";
@@ -902,7 +902,7 @@ namespace CostStandardMgr.FormatData
         /// <summary>
         /// Builds a sectional-works document and recurses into nested sectional and unit works.
         /// </summary>
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc)
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc)
         {
             var doc = new uDataDoc();
             // Each sectional doc is one level deeper than its parent doc, so nested sectional
@@ -952,7 +952,7 @@ namespace CostStandardMgr.FormatData
                     switch (xn2.Name)
                     {
                         case "SectionalWorks":
-                            ForamtDxgcXml(xn2, sjDoc, doc);
+                            FormatDxgcXml(xn2, sjDoc, doc);
                             break;
                         case "UnitWorks":
                             FormatDwgcXml(xn2, sjDoc, doc);

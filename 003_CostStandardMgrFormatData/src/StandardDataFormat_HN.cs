@@ -151,7 +151,7 @@ namespace CostStandardMgr.FormatData
                         switch (xnode.Name)
                         {
                             case "SectionalWorks":
-                                ForamtDxgcXml(xnode as XmlElement, sjDoc, xmDoc,stg);
+                                FormatDxgcXml(xnode as XmlElement, sjDoc, xmDoc,stg);
                                 break;
                             case "UnitWorks":
                                 FormatDwgcXml(xnode as XmlElement, sjDoc, xmDoc,stg);
@@ -165,7 +165,7 @@ namespace CostStandardMgr.FormatData
         /// Adds a section document one level below its parent, along with its cost summary. It then
         /// recurses, so sections can nest to any depth and contain units at any level.
         /// </summary>
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc, ZipStorageFile stg)
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc, ZipStorageFile stg)
         {
             uDataDoc xmDoc = new uDataDoc();
             xmDoc.Deep = pDoc.Deep + 1;
@@ -195,7 +195,7 @@ namespace CostStandardMgr.FormatData
                     switch (xnode.Name)
                     {
                         case "SectionalWorks":
-                            ForamtDxgcXml(xnode as XmlElement, sjDoc, xmDoc,stg);
+                            FormatDxgcXml(xnode as XmlElement, sjDoc, xmDoc,stg);
                             break;
                         case "UnitWorks":
                             FormatDwgcXml(xnode as XmlElement, sjDoc, xmDoc,stg);

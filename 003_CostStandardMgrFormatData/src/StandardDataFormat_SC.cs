@@ -114,7 +114,7 @@ namespace CostStandardMgr.FormatData
                         switch (subNode.Name)
                         {
                             case "单项工程":
-                                ForamtDxgcXml((XmlElement)subNode, sjDoc, xmDoc, stg);
+                                FormatDxgcXml((XmlElement)subNode, sjDoc, xmDoc, stg);
                                 break;
                             case "单位工程":
                                 FormatDwgcXml((XmlElement)subNode, sjDoc, xmDoc, stg);
@@ -1336,7 +1336,7 @@ namespace CostStandardMgr.FormatData
                 tbl.Add(rec);
             }
         }
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc, ZipStorageFile stg)
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc, ZipStorageFile stg)
         {
             uDataDoc doc = new uDataDoc();
             doc.Deep = pDoc.Deep + 1;
@@ -1365,7 +1365,7 @@ namespace CostStandardMgr.FormatData
                     switch (anode.Name)
                     {
                         case "单项工程":
-                            ForamtDxgcXml((XmlElement)anode, sjDoc, doc, stg);
+                            FormatDxgcXml((XmlElement)anode, sjDoc, doc, stg);
                             break;
                         case "单位工程":
                             FormatDwgcXml((XmlElement)anode, sjDoc, doc, stg);

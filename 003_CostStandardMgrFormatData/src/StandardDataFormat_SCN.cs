@@ -154,7 +154,7 @@ namespace CostStandardMgr.FormatData
                         switch (cNode.Name)
                         {
                             case "单项工程":
-                                this.ForamtDxgcXml((XmlElement)cNode, sjDoc, pDoc,stg);
+                                this.FormatDxgcXml((XmlElement)cNode, sjDoc, pDoc,stg);
                                 break;
                             case "单位工程":
                                 this.FormatDwgcXml((XmlElement)cNode, sjDoc, pDoc, stg);
@@ -1528,7 +1528,7 @@ namespace CostStandardMgr.FormatData
         /// Sub-project node (tag DXGC). It reads its own archive entry if present, then recurses
         /// into nested sub-projects and unit works, each one level deeper than this node.
         /// </summary>
-        private void ForamtDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc,ZipStorageFile stg)
+        private void FormatDxgcXml(XmlElement node, uSjDataDoc sjDoc, uDataDoc pDoc,ZipStorageFile stg)
         {
             uDataDoc gcDoc = new uDataDoc();
             gcDoc.Deep = pDoc.Deep + 1;
@@ -1552,7 +1552,7 @@ namespace CostStandardMgr.FormatData
                     switch (cNode.Name)
                     {
                         case "单项工程":
-                            this.ForamtDxgcXml((XmlElement)cNode, sjDoc, gcDoc, stg);
+                            this.FormatDxgcXml((XmlElement)cNode, sjDoc, gcDoc, stg);
                             break;
                         case "单位工程":
                             this.FormatDwgcXml((XmlElement)cNode, sjDoc, gcDoc, stg);
