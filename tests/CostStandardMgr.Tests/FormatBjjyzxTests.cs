@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CostStandardMgr.Tests
 {
-    /// <summary>Job 4: a Beijing trading-centre package (type 2) through FormatStandardFile.</summary>
+    /// <summary>A Beijing trading-centre package (type 2) through FormatStandardFile.</summary>
     public class FormatBjjyzxTests
     {
         private static XmlDocument Format()
