@@ -654,12 +654,12 @@ namespace CostStandardMgr.CheckData
             fdfxqdqdj = fyb.Cast<uFyData>().FirstOrDefault(x => !string.IsNullOrEmpty(x.Fylb) && afylbs.Contains(x.Fylb));
             if(fdfxqdqdj != null)
             {
-                double jl = GetHjQdJe("JJB");
-                double ol = GetHjQdJe("CSB2");
+                double jjbHj = GetHjQdJe("JJB");
+                double csb2Hj = GetHjQdJe("CSB2");
                 // The bill-and-unit-measure line must equal the bill items plus the unit-price
                 // measures.
-                double sum = jl + ol;
-                check(fdfxqdqdj,sum,string.Format("单位工程费汇总表分部分项及单价措施金额({0})≠分部分项清单({1})+单价措施清单({2})",fdfxqdqdj.Je,jl,ol));
+                double sum = jjbHj + csb2Hj;
+                check(fdfxqdqdj,sum,string.Format("单位工程费汇总表分部分项及单价措施金额({0})≠分部分项清单({1})+单价措施清单({2})",fdfxqdqdj.Je,jjbHj,csb2Hj));
             }
 
             uFyData fdfxqdqd = null;
@@ -667,8 +667,8 @@ namespace CostStandardMgr.CheckData
             fdfxqdqd = fyb.Cast<uFyData>().FirstOrDefault(x => !string.IsNullOrEmpty(x.Fylb) && afylbs.Contains(x.Fylb));
             if(fdfxqdqd != null)
             {
-                double aq = GetHjQdJe("JJB");
-                check(fdfxqdqd, aq, string.Format("单位工程费汇总表分部分项清单金额({0})≠分部分项清单({1})", fdfxqdqd.Je, aq));
+                double jjbHj = GetHjQdJe("JJB");
+                check(fdfxqdqd, jjbHj, string.Format("单位工程费汇总表分部分项清单金额({0})≠分部分项清单({1})", fdfxqdqd.Je, jjbHj));
             }
 
 
@@ -679,10 +679,10 @@ namespace CostStandardMgr.CheckData
             {
                 // The measure total is made up of the lump-sum measures plus the unit-price
                 // measures.
-                double lr = GetHjQdJe("CSB1");
-                double kl = GetHjQdJe("CSB2");
-                double sum = lr + kl;
-                check(cscqd, sum, string.Format("单位工程费汇总表措施清单金额({0})≠总价措施清单({1}+单价措施清单({2})", cscqd.Je, lr, kl));
+                double csb1Hj = GetHjQdJe("CSB1");
+                double csb2Hj = GetHjQdJe("CSB2");
+                double sum = csb1Hj + csb2Hj;
+                check(cscqd, sum, string.Format("单位工程费汇总表措施清单金额({0})≠总价措施清单({1}+单价措施清单({2})", cscqd.Je, csb1Hj, csb2Hj));
             }
 
             uFyData djcscqd = null;
@@ -690,8 +690,8 @@ namespace CostStandardMgr.CheckData
             djcscqd = fyb.Cast<uFyData>().FirstOrDefault(x => !string.IsNullOrEmpty(x.Fylb) && afylbs.Contains(x.Fylb));
             if(djcscqd != null)
             {
-                double we = GetHjQdJe("CSB2");
-                check(djcscqd, we, string.Format("单位工程费汇总表单价措施清单金额({0})≠单价措施清单({1})", djcscqd.Je, we));
+                double csb2Hj = GetHjQdJe("CSB2");
+                check(djcscqd, csb2Hj, string.Format("单位工程费汇总表单价措施清单金额({0})≠单价措施清单({1})", djcscqd.Je, csb2Hj));
             }
 
             uFyData zjcscqd = null;
@@ -699,8 +699,8 @@ namespace CostStandardMgr.CheckData
             zjcscqd = fyb.Cast<uFyData>().FirstOrDefault(x => !string.IsNullOrEmpty(x.Fylb) && afylbs.Contains(x.Fylb));
             if(zjcscqd != null)
             {
-                double er = GetHjQdJe("CSB1");
-                check(zjcscqd, er, string.Format("单位工程费汇总表总价措施清单金额({0})≠总价措施清单({1})", zjcscqd.Je, er));
+                double csb1Hj = GetHjQdJe("CSB1");
+                check(zjcscqd, csb1Hj, string.Format("单位工程费汇总表总价措施清单金额({0})≠总价措施清单({1})", zjcscqd.Je, csb1Hj));
             }
 
             uFyData aqwmsgf = null;
@@ -711,8 +711,8 @@ namespace CostStandardMgr.CheckData
                 // The detail side accepts the sub-codes of the safety fee as well as its main
                 // code, so split entries add up.
                 afylbs = new string[] {"安全文明施工费","安全文明施工", "200201","20020101","20020102","20020103","20020104" };
-                double qr = GetHjFyQdJe("CSB1",afylbs);
-                check(aqwmsgf, qr, string.Format("单位工程费汇总表安全文明施工费({0})≠安全文明施工费({1})", aqwmsgf.Je, qr));
+                double aqwmsgfHj = GetHjFyQdJe("CSB1",afylbs);
+                check(aqwmsgf, aqwmsgfHj, string.Format("单位工程费汇总表安全文明施工费({0})≠安全文明施工费({1})", aqwmsgf.Je, aqwmsgfHj));
             }
 
             uFyData zlje = null;
@@ -720,8 +720,8 @@ namespace CostStandardMgr.CheckData
             zlje = fyb.Cast<uFyData>().FirstOrDefault(x => !string.IsNullOrEmpty(x.Fylb) && afylbs.Contains(x.Fylb));
             if(zlje != null)
             {
-                double tr = GetHjQdJe("ZLJE");
-                check(zlje, tr, string.Format("单位工程费汇总表暂列金额({0})≠暂列金额明细({1})", zlje.Je, tr));
+                double zljeHj = GetHjQdJe("ZLJE");
+                check(zlje, zljeHj, string.Format("单位工程费汇总表暂列金额({0})≠暂列金额明细({1})", zlje.Je, zljeHj));
             }
 
             uFyData zygcdgj = null;
@@ -729,8 +729,8 @@ namespace CostStandardMgr.CheckData
             zygcdgj = fyb.Cast<uFyData>().FirstOrDefault(x => !string.IsNullOrEmpty(x.Fylb) && afylbs.Contains(x.Fylb));
             if(zygcdgj != null)
             {
-                double yr = GetHjQdJe("ZYZG");
-                check(zygcdgj, yr, string.Format("单位工程费汇总表专业工程暂估价({0})≠专业工程暂估价明细({1})", zygcdgj.Je, yr));
+                double zyzgHj = GetHjQdJe("ZYZG");
+                check(zygcdgj, zyzgHj, string.Format("单位工程费汇总表专业工程暂估价({0})≠专业工程暂估价明细({1})", zygcdgj.Je, zyzgHj));
             }
 
             uFyData jrg = null;
@@ -738,8 +738,8 @@ namespace CostStandardMgr.CheckData
             jrg = fyb.Cast<uFyData>().FirstOrDefault(x => !string.IsNullOrEmpty(x.Fylb) && afylbs.Contains(x.Fylb));
             if (jrg != null)
             {
-                double ur = GetHjQdJe("LXXM");
-                check(jrg, ur, string.Format("单位工程费汇总表计日工({0})≠计日工明细({1})", jrg.Je, ur));
+                double lxxmHj = GetHjQdJe("LXXM");
+                check(jrg, lxxmHj, string.Format("单位工程费汇总表计日工({0})≠计日工明细({1})", jrg.Je, lxxmHj));
             }
 
             uFyData gf = null;
@@ -749,8 +749,8 @@ namespace CostStandardMgr.CheckData
             // a missing breakdown would show as a mismatch against zero.
             if(gf != null && CheckHasFylb("GFB",afylbs))
             {
-                double ir = GetHjFyQdJe("GFB", afylbs);
-                check(gf, ir, string.Format("单位工程费汇总表规费({0})≠规费明细({1})", gf.Je, ir));
+                double gfHj = GetHjFyQdJe("GFB", afylbs);
+                check(gf, gfHj, string.Format("单位工程费汇总表规费({0})≠规费明细({1})", gf.Je, gfHj));
             }
 
             uFyData zzs = null;
@@ -760,8 +760,8 @@ namespace CostStandardMgr.CheckData
             {
                 // The VAT detail also includes other taxes, to match how the summary line is
                 // built.
-                double or = GetHjFyQdJe("GFB", new string[]{ "增值税","其他税金", "101001" });
-                check(zzs,or,string.Format("单位工程费汇总表增值税({0})≠增值税明细({1})",zzs.Je,or));
+                double zzsHj = GetHjFyQdJe("GFB", new string[]{ "增值税","其他税金", "101001" });
+                check(zzs,zzsHj,string.Format("单位工程费汇总表增值税({0})≠增值税明细({1})",zzs.Je,zzsHj));
             }
         }
 
