@@ -541,13 +541,13 @@ namespace CostStandardMgr.CheckData
             uFyDataTbl tbl = doc.TableByName("GFB") as uFyDataTbl;
             if (tbl != null)
             {
-                double[] TotleValue = new double[15];
-                TotleValue[0] = 0;
+                double[] TotalValue = new double[15];
+                TotalValue[0] = 0;
                 // The table is walked bottom-up so every detail row is seen before the parent
                 // above it. A leaf adds its amount to the running totals for every depth above its
                 // own, from 1 to Deep-1. A parent is then compared with the total held at its own
                 // depth. For example, rows in order parent(Deep 1), leaf(Deep 2, 10), leaf(Deep 2,
-                // 5) give TotleValue[1] = 5 + 10 = 15 when the parent is reached, so a parent
+                // 5) give TotalValue[1] = 5 + 10 = 15 when the parent is reached, so a parent
                 // amount of 15 passes. A leaf at Deep 1 adds to nothing.
                 for (int i = tbl.Count - 1; i >= 0; i--)
                 {
@@ -555,18 +555,18 @@ namespace CostStandardMgr.CheckData
                     if (!tbl.HasChild(rec))
                     {
                         for (int dp = rec.Deep - 1; dp > 0; dp--)
-                            TotleValue[dp] += rec.Je;
+                            TotalValue[dp] += rec.Je;
                     }
                     else
                     {
                         // Differences under 0.01 are treated as rounding and are not reported.
-                        if (Math.Abs(rec.Je - TotleValue[rec.Deep]) >= 0.01)
-                            xmResult.AddChildData(doc.DocName, doc.DocID, tbl.HeadName, tbl.TableName, rec.Name, rec.RecID, "", string.Format("[{0}]金额({1})不等于明细合计金额{2}", rec.Name, rec.Je, TotleValue[rec.Deep]), string.Format("{0}-{1}", doc.DocName, tbl.HeadName), tbl.IndexOf(rec) + 1);
+                        if (Math.Abs(rec.Je - TotalValue[rec.Deep]) >= 0.01)
+                            xmResult.AddChildData(doc.DocName, doc.DocID, tbl.HeadName, tbl.TableName, rec.Name, rec.RecID, "", string.Format("[{0}]金额({1})不等于明细合计金额{2}", rec.Name, rec.Je, TotalValue[rec.Deep]), string.Format("{0}-{1}", doc.DocName, tbl.HeadName), tbl.IndexOf(rec) + 1);
                     }
                     // After each row, the totals at its depth and below are reset. A sibling
                     // group's sum therefore never leaks into an unrelated branch higher up. Depth
                     // must stay below 15, the size of the array.
-                    for (int dp = rec.Deep; dp < 15; dp++) TotleValue[dp] = 0.0;
+                    for (int dp = rec.Deep; dp < 15; dp++) TotalValue[dp] = 0.0;
                 }
             }
         }

@@ -2316,8 +2316,8 @@ namespace CostStandardMgr.FormatData
                 doc.Childs.Add(tbl);
             }
 
-            Action<XmlElement, uPrjInfoData> ApendFjxxRec = null;
-            ApendFjxxRec = delegate(XmlElement pnode, uPrjInfoData pRec)
+            Action<XmlElement, uPrjInfoData> AppendFjxxRec = null;
+            AppendFjxxRec = delegate(XmlElement pnode, uPrjInfoData pRec)
             {
                 XmlNodeList xlist = pnode.SelectNodes("AddiInfoItem");
                 foreach (XmlNode xNode in xlist)
@@ -2332,11 +2332,11 @@ namespace CostStandardMgr.FormatData
                     rec.Sm = ele.GetAttribute("Remark");
                     tbl.Add(rec);
 
-                    ApendFjxxRec(ele, rec);
+                    AppendFjxxRec(ele, rec);
                 }
             };
 
-            ApendFjxxRec(node, null);
+            AppendFjxxRec(node, null);
         }
 
         /// <summary>
@@ -2356,9 +2356,9 @@ namespace CostStandardMgr.FormatData
                 doc.Childs.Add(tbl);
             }
 
-            Action<XmlElement, uPrjInfoData> ApendGctzxxRec = null;
+            Action<XmlElement, uPrjInfoData> AppendGctzxxRec = null;
 
-            ApendGctzxxRec = delegate(XmlElement pnode, uPrjInfoData pRec)
+            AppendGctzxxRec = delegate(XmlElement pnode, uPrjInfoData pRec)
             {
                 XmlNodeList xlist = pnode.SelectNodes("AttrInfoItem");
                 foreach (XmlNode xNode in xlist)
@@ -2373,11 +2373,11 @@ namespace CostStandardMgr.FormatData
                     rec.Sm = ele.GetAttribute("Remark");
                     tbl.Add(rec);
 
-                    ApendGctzxxRec(ele, rec);
+                    AppendGctzxxRec(ele, rec);
                 }
             };
 
-            ApendGctzxxRec(node, null);
+            AppendGctzxxRec(node, null);
         }
 
         /// <summary>

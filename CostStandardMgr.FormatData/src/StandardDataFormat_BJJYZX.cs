@@ -140,18 +140,18 @@ namespace CostStandardMgr.FormatData
                 bool hasstime = false;
                 using (ZipFile zf = new ZipFile(filename))
                 {
-                    ZipEntry zeny = zf.GetEntry("工程量清单.xml");
-                    if (zeny != null)
+                    ZipEntry zipEntry = zf.GetEntry("工程量清单.xml");
+                    if (zipEntry != null)
                     {
-                        sjDoc.Bzsj = zeny.DateTime;
+                        sjDoc.Bzsj = zipEntry.DateTime;
                         hasstime = true;
                     }
                     else
                     {
-                        zeny = zf.GetEntry("招标项目.xml");
-                        if (zeny != null)
+                        zipEntry = zf.GetEntry("招标项目.xml");
+                        if (zipEntry != null)
                         {
-                            sjDoc.Bzsj = zeny.DateTime;
+                            sjDoc.Bzsj = zipEntry.DateTime;
                             hasstime = true;
                         }
                     }
@@ -162,18 +162,18 @@ namespace CostStandardMgr.FormatData
                 {
                     using (ZipFile zf = new ZipFile(efilename))
                     {
-                        ZipEntry zeny = zf.GetEntry("工程量清单.xml");
-                        if (zeny != null)
+                        ZipEntry zipEntry = zf.GetEntry("工程量清单.xml");
+                        if (zipEntry != null)
                         {
-                            sjDoc.Bzsj = zeny.DateTime;
+                            sjDoc.Bzsj = zipEntry.DateTime;
                             hasstime = true;
                         }
                         else
                         {
-                            zeny = zf.GetEntry("招标项目.xml");
-                            if (zeny != null)
+                            zipEntry = zf.GetEntry("招标项目.xml");
+                            if (zipEntry != null)
                             {
-                                sjDoc.Bzsj = zeny.DateTime;
+                                sjDoc.Bzsj = zipEntry.DateTime;
                                 hasstime = true;
                             }
                         }

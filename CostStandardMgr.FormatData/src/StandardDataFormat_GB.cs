@@ -323,8 +323,8 @@ namespace CostStandardMgr.FormatData
             }
             // The delegate is declared as null first so the lambda can call itself for nested
             // AttrInfoItem elements. Each level's Deep is its parent's plus one, starting at one.
-            Action<XmlElement, uPrjInfoData> ApendGctzxxRec = null;
-            ApendGctzxxRec = (pnode, pRec) =>
+            Action<XmlElement, uPrjInfoData> AppendGctzxxRec = null;
+            AppendGctzxxRec = (pnode, pRec) =>
             {
                 var nodes = pnode.SelectNodes("AttrInfoItem");
                 foreach (XmlNode item in nodes)
@@ -340,10 +340,10 @@ namespace CostStandardMgr.FormatData
                     rec.DValue = xnode.GetAttribute("Value");
                     rec.Sm = xnode.GetAttribute("Remark");
                     tbl.Add(rec);
-                    ApendGctzxxRec(xnode, rec);
+                    AppendGctzxxRec(xnode, rec);
                 }
             };
-            ApendGctzxxRec(node, null);
+            AppendGctzxxRec(node, null);
         }
         private void FormatFjxxXml(XmlElement node, uDataDoc doc)
         {
@@ -357,8 +357,8 @@ namespace CostStandardMgr.FormatData
             }
             // The same self-recursive pattern as the feature table. Nested AddiInfoItem elements
             // get their parent's depth plus one.
-            Action<XmlElement, uPrjInfoData> ApendFjxxRec = null;
-            ApendFjxxRec = (pnode, pRec) =>
+            Action<XmlElement, uPrjInfoData> AppendFjxxRec = null;
+            AppendFjxxRec = (pnode, pRec) =>
             {
                 var nodes = pnode.SelectNodes("AddiInfoItem");
                 foreach (XmlNode item in nodes)
@@ -374,10 +374,10 @@ namespace CostStandardMgr.FormatData
                     rec.DValue = xnode.GetAttribute("Value");
                     rec.Sm = xnode.GetAttribute("Remark");
                     tbl.Add(rec);
-                    ApendFjxxRec(xnode, rec);
+                    AppendFjxxRec(xnode, rec);
                 }
             };
-            ApendFjxxRec(node, null);
+            AppendFjxxRec(node, null);
         }
 
         /// <summary>

@@ -1865,8 +1865,8 @@ namespace CostStandardMgr.FormatData
                 tbl.HeadName = "附加信息";
                 doc.Childs.Add(tbl);
             }
-            Action<XmlElement, uPrjInfoData> ApendFjxxRec = null;
-            ApendFjxxRec = (pnode, pRec) =>
+            Action<XmlElement, uPrjInfoData> AppendFjxxRec = null;
+            AppendFjxxRec = (pnode, pRec) =>
                 {
                     XmlNodeList ns = pnode.SelectNodes("AddiInfoItem");
                     foreach (XmlNode xn in ns)
@@ -1882,10 +1882,10 @@ namespace CostStandardMgr.FormatData
                         rec.DValue = xe.GetAttribute("Value");
                         rec.Sm = xe.GetAttribute("Remark");
                         tbl.Add(rec);
-                        ApendFjxxRec(xe, rec);
+                        AppendFjxxRec(xe, rec);
                     }
                 };
-            ApendFjxxRec(node, null);
+            AppendFjxxRec(node, null);
         }
 
         /// <summary>
@@ -1901,8 +1901,8 @@ namespace CostStandardMgr.FormatData
                 tbl.HeadName = "工程特征信息";
                 doc.Childs.Add(tbl);
             }
-            Action<XmlElement, uPrjInfoData> ApendGctzxxRec = null;
-            ApendGctzxxRec = (pnode, pRec) =>
+            Action<XmlElement, uPrjInfoData> AppendGctzxxRec = null;
+            AppendGctzxxRec = (pnode, pRec) =>
             {
                 XmlNodeList ns = pnode.SelectNodes("AttrInfoItem");
                 foreach (XmlNode xn in ns)
@@ -1918,10 +1918,10 @@ namespace CostStandardMgr.FormatData
                     rec.DValue = xe.GetAttribute("Value");
                     rec.Sm = xe.GetAttribute("Remark");
                     tbl.Add(rec);
-                    ApendGctzxxRec(xe, rec);
+                    AppendGctzxxRec(xe, rec);
                 }
             };
-            ApendGctzxxRec(node, null);
+            AppendGctzxxRec(node, null);
         }
 
         /// <summary>

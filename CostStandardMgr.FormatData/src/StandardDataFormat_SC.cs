@@ -226,7 +226,7 @@ namespace CostStandardMgr.FormatData
             snode = node.SelectSingleNode("需评审材料及设备的清单消耗量");
             if (snode != null) FormatPsclqdgclXml((XmlElement)snode, doc);
             snode = node.SelectSingleNode("其他项目清单");
-            if (snode != null) FormateQtxmqdXml((XmlElement)snode, doc);
+            if (snode != null) FormatQtxmqdXml((XmlElement)snode, doc);
             snode = node.SelectSingleNode("其他项目清单/暂列金额");
             if (snode != null) FormatzljeXml((XmlElement)snode, doc);
             snode = node.SelectSingleNode("其他项目清单/材料及设备暂估价");
@@ -692,7 +692,7 @@ namespace CostStandardMgr.FormatData
             }
 
         }
-        private void FormateQtxmqdXml(XmlElement node, uDataDoc doc)
+        private void FormatQtxmqdXml(XmlElement node, uDataDoc doc)
         {
             uFyDataTbl tbl = new uFyDataTbl();
             tbl.TableName = "QTXMQD";

@@ -281,7 +281,7 @@ namespace CostStandardMgr.FormatData
             // separately into their own tables from the same parent.
             XmlNode qtxmNode = node.SelectSingleNode("其他项目清单");
             if (qtxmNode != null)
-                this.FormateQtxmqdXml((XmlElement)qtxmNode, doc);
+                this.FormatQtxmqdXml((XmlElement)qtxmNode, doc);
 
             XmlNode zlNode = node.SelectSingleNode("其他项目清单/暂列金额");
             if (zlNode != null)
@@ -814,7 +814,7 @@ namespace CostStandardMgr.FormatData
         /// Other-items summary. It adds one row per child element, named after the element and
         /// valued by that child's 合计 attribute. A child without 合计 gives 0.
         /// </summary>
-        private void FormateQtxmqdXml(XmlElement node, uDataDoc doc)
+        private void FormatQtxmqdXml(XmlElement node, uDataDoc doc)
         {
             uFyDataTbl tbl = new uFyDataTbl();
             tbl.TableName = "QTXMQD";
