@@ -257,9 +257,7 @@ namespace CostStandardMgr.CheckData
         /// </summary>
         protected override int[] GetRglxs()
         {
-            int[] arrRet = new int[] { 1 };
-
-            return arrRet;
+            return new int[] { 1 };
         }
 
         /// <summary>
@@ -267,9 +265,7 @@ namespace CostStandardMgr.CheckData
         /// </summary>
         protected override int[] GetMachineTypes()
         {
-            int[] arrRet = new int[] { 3, 7 };
-
-            return arrRet;
+            return new int[] { 3, 7 };
         }
 
         /// <summary>

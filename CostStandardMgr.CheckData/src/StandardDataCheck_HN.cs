@@ -355,8 +355,7 @@ namespace CostStandardMgr.CheckData
         protected override int[] GetRglxs()
         {
             // Type 1 is the labour category.
-            int[] lxs = { 1 };
-            return lxs;
+            return new int[] { 1 };
         }
         /// <summary>
         /// 取得机械类型集
@@ -365,8 +364,7 @@ namespace CostStandardMgr.CheckData
         protected override int[] GetMachineTypes()
         {
             // Types 3 and 7 are the machine categories.
-            int[] lxs = { 3, 7 };
-            return lxs;
+            return new int[] { 3, 7 };
         }
         /// <summary>
         /// 将计算方式值转换成有界面显示

@@ -1536,13 +1536,11 @@ namespace CostStandardMgr.FormatData
                 /// Remark
                 rec.Bz = ele.GetAttribute("Remark");
 
-                string conver = ele.GetAttribute("Conversion");//含税说明
-
                 // A "hssm" entry is always added, even when Conversion is missing and the value is
                 // therefore empty. Readers can rely on the entry existing.
                 uDynCellData dRec = new uDynCellData();
                 dRec.Mc = "hssm";
-                dRec.Value = conver;
+                dRec.Value = ele.GetAttribute("Conversion");//含税说明
                 rec.Exts.Add(dRec);
 
                 list.Add(rec);
