@@ -1432,7 +1432,6 @@ namespace CostStandardMgr.FormatData
             rec.IsZy = GetAttributeBoolean(node, "Major");//是否专业工程
             rec.Zy = node.GetAttribute("Specialty");//专业编码
             rec.Klb = node.GetAttribute("ListingIdentity");//可打分标识码
-            rec.Bz = node.GetAttribute("Remark");
 
             rec.Qdtype = (int)_Qdtype.Qdtype_qd;
             tbl.Add(rec);
