@@ -52,8 +52,7 @@ namespace CostStandardMgr.CheckData
         }
 
         /// <summary>
-        /// Same dispatch as the overload above, but also passes a check file. Code 4 has no case
-        /// here, so it returns null even though the other overload handles it.
+        /// Same dispatch as the overload above, but also passes a check file.
         /// </summary>
         public uCheckResultList CheckFormatData(uSjDataDoc sjdoc, string setFile, string CheckFile, int type, int option)
         {
@@ -74,6 +73,10 @@ namespace CostStandardMgr.CheckData
 
                 case 3:
                     inf = new StandardDataCheck_CQ();
+                    break;
+
+                case 4:
+                    inf = new StandardDataCheck_SY();
                     break;
 
                 case 5:

@@ -41,6 +41,23 @@ namespace CostStandardMgr.Tests
             Assert.Equal(1, CheckProjects.Check(result, 7, 701).ErrorSl);
         }
 
+        /// <summary>Type 4 (a .QTF file, checked as SY) with a check file: the findings follow the project.</summary>
+        [Fact]
+        public void FormatAndCheck_with_a_check_file_checks_type_4()
+        {
+            string fn = TestData.TempFile(".QTF");
+            File.Copy(TestData.PathOf("CQ/CQ.xml"), fn);
+            byte[] bytes = new CostStdDataMgrClass().FormatAndCheckStandardFile(fn, CheckProjects.SetFile, TestData.PathOf("Check/DefaultCheckSet.xml"), 4, 0);
+            File.Delete(fn);
+
+            MemoryStream stream = new MemoryStream(bytes);
+            new uSjDataDoc().LoadFromStream(stream);
+            Assert.True(stream.Position < stream.Length);
+            uCheckResultList result = new uCheckResultList();
+            result.LoadFromStream(stream);
+            Assert.NotEmpty(result);
+        }
+
         [Fact]
         public void Budget_file_is_read_as_xml_binary_and_file()
         {
