@@ -460,12 +460,13 @@ namespace CostStandardMgr.CheckData
                         uPrjInfoData rec = (from x in tbl.Cast<uPrjInfoData>() where x.Mc == "TaxModel" select x).FirstOrDefault();
                         if (rec != null)
                         {
-                            // TaxModel "0" means the general method and "1" the simplified one.
-                            // Empty or other values get no rate check here; the count step reports
-                            // them. The tax-amount check and the duplicate check run whether or
-                            // not DWGCXX exists.
+                            // TaxModel "0" or empty means the general method, as in the count
+                            // step, and "1" the simplified one. Other values get no rate check
+                            // here; the count step reports them. The tax-amount check and the
+                            // duplicate check run whether or not DWGCXX exists.
                             switch (rec.DValue)
                             {
+                                case "":
                                 case "0":
                                     CheckFormatData_Jsfs_Ybjsf(doc, xmResult, checkType);
                                     break;

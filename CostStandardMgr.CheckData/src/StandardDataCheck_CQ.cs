@@ -253,21 +253,20 @@ namespace CostStandardMgr.CheckData
                         {
                             if (l_DynCell.Mc == "金额")
                             {
-                                // The cell text must parse as a double; double.Parse throws on
-                                // empty or non-numeric text.
-                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "工程造价", double.Parse(l_DynCell.Value), DxJe);
+                                // Empty or non-numeric cell text counts as 0.
+                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "工程造价", double.TryParse(l_DynCell.Value, out double je) ? je : 0, DxJe);
                             }
                             else if (l_DynCell.Mc == "规费")
                             {
-                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "规费", double.Parse(l_DynCell.Value), DxJe800);
+                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "规费", double.TryParse(l_DynCell.Value, out double je) ? je : 0, DxJe800);
                             }
                             else if (l_DynCell.Mc == "税金")
                             {
-                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "税金", double.Parse(l_DynCell.Value), DxJe900);
+                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "税金", double.TryParse(l_DynCell.Value, out double je) ? je : 0, DxJe900);
                             }
                             else if (l_DynCell.Mc == "安全文明施工专项费")
                             {
-                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "安全文明施工专项费", double.Parse(l_DynCell.Value), DxJeAqwmsgf);
+                                CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_Doc, "安全文明施工专项费", double.TryParse(l_DynCell.Value, out double je) ? je : 0, DxJeAqwmsgf);
                             }
                         }
                     }
@@ -286,31 +285,31 @@ namespace CostStandardMgr.CheckData
                         {
                             // The sum covers every DWGC document in the file, whichever single
                             // project it belongs to.
-                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "工程造价", double.Parse(l_PrjInfoData.DValue), SumJe);
+                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "工程造价", double.TryParse(l_PrjInfoData.DValue, out double je) ? je : 0, SumJe);
                         }
                         else if (l_PrjInfoData.Mc == "分部分项清单合计")
                         {
-                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "分部分项清单合计", double.Parse(l_PrjInfoData.DValue), SumJe1100);
+                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "分部分项清单合计", double.TryParse(l_PrjInfoData.DValue, out double je) ? je : 0, SumJe1100);
                         }
                         else if (l_PrjInfoData.Mc == "措施项目清单合计")
                         {
-                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "措施项目清单合计", double.Parse(l_PrjInfoData.DValue), SumJe1200);
+                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "措施项目清单合计", double.TryParse(l_PrjInfoData.DValue, out double je) ? je : 0, SumJe1200);
                         }
                         else if (l_PrjInfoData.Mc == "其他项目清单合计")
                         {
-                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "其他项目清单合计", double.Parse(l_PrjInfoData.DValue), SumJe1300);
+                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "其他项目清单合计", double.TryParse(l_PrjInfoData.DValue, out double je) ? je : 0, SumJe1300);
                         }
                         else if (l_PrjInfoData.Mc == "规费")
                         {
-                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "规费", double.Parse(l_PrjInfoData.DValue), SumJe800);
+                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "规费", double.TryParse(l_PrjInfoData.DValue, out double je) ? je : 0, SumJe800);
                         }
                         else if (l_PrjInfoData.Mc == "税金")
                         {
-                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "税金", double.Parse(l_PrjInfoData.DValue), SumJe900);
+                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "税金", double.TryParse(l_PrjInfoData.DValue, out double je) ? je : 0, SumJe900);
                         }
                         else if (l_PrjInfoData.Mc == "安全文明施工专项费")
                         {
-                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "安全文明施工专项费", double.Parse(l_PrjInfoData.DValue), SumJeAqwmsgf);
+                            CheckFormatData_Gcxmfy_ZgcDxgc_resultData(l_FyXmData, l_XmDoc, "安全文明施工专项费", double.TryParse(l_PrjInfoData.DValue, out double je) ? je : 0, SumJeAqwmsgf);
                         }
                     }
                 }

@@ -825,6 +825,10 @@ namespace CostStandardMgr.CheckData
 
         private double GetFybJeByTblHj(uDataDoc doc, string TblName)
         {
+            // The bill tables (JJB, CSB1, CSB2) are uQDDeDataTbl; both kinds keep their own Hj.
+            uQDDeDataTbl qdTbl = doc.TableByName(TblName) as uQDDeDataTbl;
+            if (qdTbl != null)
+                return qdTbl.Hj;
             uFyDataTbl tbl = doc.TableByName(TblName) as uFyDataTbl;
             if (tbl != null)
                 return tbl.Hj;
@@ -833,14 +837,13 @@ namespace CostStandardMgr.CheckData
         }
         private double GetFybJeByTblHjAttr(uDataDoc doc, string TblName, string AttrName)
         {
-            uFyDataTbl tbl = doc.TableByName(TblName) as uFyDataTbl;
+            uBaseDataList tbl = doc.TableByName(TblName) as uBaseDataList;
             if (tbl != null)
             {
-                // The attribute value is parsed with double.Parse under the current culture. A
-                // non-numeric or empty value throws instead of returning 0.
+                // An empty or non-numeric attribute value counts as 0.
                 uDynCellData attrData = tbl.Exts.Cast<uDynCellData>().FirstOrDefault(x => x.Mc == AttrName);
                 if (attrData != null)
-                    return double.Parse(attrData.Value);
+                    return double.TryParse(attrData.Value, out double value) ? value : 0;
                 else
                     return 0;
             }
@@ -934,9 +937,8 @@ namespace CostStandardMgr.CheckData
         }
         private void CheckFormatData_Gcxmfy_xmfyhz_ZgcDxGc_CheckResult(uDataDoc doc, uCheckResultData xmResult, double Hzje, string Name)
         {
-            // Amounts are compared with exact double equality. A difference in the last rounding
-            // digit between the child sum and the stored total is still reported.
-            if (!Hzje.Equals(GetFybJeByName(doc, "GCHZB", Name)))
+            // The child sum is rounded to two decimals before it is compared with the stored total.
+            if (!Math.Round(Hzje, 2, MidpointRounding.AwayFromZero).Equals(GetFybJeByName(doc, "GCHZB", Name)))
             {                 
                 uCheckResultData result = new uCheckResultData();
                 result.Deep = 1;
@@ -959,13 +961,12 @@ namespace CostStandardMgr.CheckData
             // below.
             double[] Hzje = new double[13];
             // This scans forward from the single-item document and relies on _SjData being in tree
-            // order, with children right after their parent. Every DWGC document with FYB is
-            // summed, at any depth, until the first other document at the same or a shallower
-            // depth.
+            // order, with children right after their parent. Every DWGC document with FYB below it
+            // is summed, at any depth, until the first document at the same or a shallower depth.
             for (int i = _SjData.IndexOf(DxDoc) + 1; i < _SjData.Count; i++)
             {
                 var doc = _SjData[i] as uDataDoc;
-                if (doc.TableExists("FYB") == true && doc.GcTag == "DWGC")
+                if (doc.Deep > DxDoc.Deep && doc.TableExists("FYB") == true && doc.GcTag == "DWGC")
                 {
                     Hzje[0] += GetFybJeByFylb(doc, "GCHZB", "1001");
                     Hzje[1] += GetFybJeByTblHj(doc, "JJB");

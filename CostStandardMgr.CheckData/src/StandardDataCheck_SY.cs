@@ -907,10 +907,13 @@ namespace CostStandardMgr.CheckData
         }
 
         /// <summary>
-        /// This returns the table's own total, or 0 when the table is absent.
+        /// This returns the table's own total, or 0 when the table is absent. The bill tables (JJB,
+        /// CSB1, CSB2) are uQDDeDataTbl; both kinds keep their own Hj.
         /// </summary>
         private double GetFybJeByTblHj(uDataDoc doc, string TblName)
         {
+            uQDDeDataTbl qdTbl = doc.TableByName(TblName) as uQDDeDataTbl;
+            if (qdTbl != null) return qdTbl.Hj;
             uFyDataTbl tbl = doc.TableByName(TblName) as uFyDataTbl;
             if (tbl != null) return tbl.Hj;
             return 0;
@@ -918,15 +921,15 @@ namespace CostStandardMgr.CheckData
 
         /// <summary>
         /// This reads a named extension value of the table. It returns 0 when the table or value is
-        /// absent, and double.Parse throws on non-numeric text.
+        /// absent, empty or not numeric.
         /// </summary>
         private double GetFybJeByTblHjAttr(uDataDoc doc, string TblName, string AttrName)
         {
-            uFyDataTbl tbl = doc.TableByName(TblName) as uFyDataTbl;
+            uBaseDataList tbl = doc.TableByName(TblName) as uBaseDataList;
             if (tbl != null)
             {
                 uDynCellData rec = tbl.Exts.Cast<uDynCellData>().FirstOrDefault(x => x.Mc == AttrName);
-                if (rec != null) return double.Parse(rec.Value);
+                if (rec != null) return double.TryParse(rec.Value, out double value) ? value : 0;
                 return 0;
             }
             return 0;

@@ -47,19 +47,51 @@ namespace CostStandardMgr.Tests
 
         /// <summary>
         /// 1101: HN reads Exts TaxModel, "1" general (rate 9) or "2" simple (listed rates), on Fylb
-        /// 1009; BJ reads the DWGCXX row TaxModel, "0" general or "1" simple, on Fylb 1011 (the general
+        /// 1009; BJ reads the DWGCXX row TaxModel, "0" or empty general or "1" simple, on Fylb 1011 (the general
         /// rate 9 passing is the sound projects' case above).
         /// </summary>
         [Theory]
         [InlineData(1, "2", 3.477, 0)]
         [InlineData(1, "2", 9.0, 1)]
         [InlineData(5, "0", 11.0, 1)]
+        [InlineData(5, "", 11.0, 1)]
         [InlineData(5, "1", 3.284, 0)]
         [InlineData(5, "1", 9.0, 1)]
         public void TaxRate_IsJudgedByTheUnitsTaxModel(int type, string model, double rate, int findings)
         {
             uSjDataDoc sj = type == 1 ? Hn(model, rate, "a;b;c;d") : Bj(model, rate, "110101");
             Assert.Equal(findings, CheckProjects.Check(Check(type, sj), 11, 1101).ErrorSl);
+        }
+
+        /// <summary>CQ tender, 902: a single project (DXGC) whose 金额 cell is empty is compared as 0 with its unit's total.</summary>
+        [Fact]
+        public void CqTender_EmptySingleProjectAmount_IsAMismatch()
+        {
+            uSjDataDoc sj = CheckProjects.Project("投标");
+            Info(CheckProjects.AddDoc(sj, "建设项目", "ZGC"), "XMXX", "项目名称", "建设项目");
+            Cell(CheckProjects.AddDoc(sj, "单项工程1", "DXGC", 2), "金额", "");
+            uDataDoc unit = CheckProjects.AddDoc(sj, "单位工程1", "DWGC", 3);
+            CheckProjects.AddTable<uQDDeDataTbl>(unit, "CSB1", "组织措施");
+            CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表"), "工程造价", "1", 100);
+            Assert.Equal(1, CheckProjects.Check(Check(3, sj), 9, 902).ErrorSl);
+        }
+
+        /// <summary>SY 902 for 招标控制价: the root's totals are its unit's JJB Hj and CSB1 安全文明施工费; an
+        /// empty GFB 规费合计 counts as 0.</summary>
+        [Fact]
+        public void SyControlPrice_RootTotalsAreTheUnitsTableTotals()
+        {
+            uSjDataDoc sj = Sy("4", 9, 12.5, "计税方式", "9");
+            uDataDoc unit = sj[1] as uDataDoc;
+            (unit.TableByName("JJB") as uQDDeDataTbl).Hj = 125;
+            CheckProjects.AddTable<uQDDeDataTbl>(unit, "CSB1", "总价措施").Exts.Add(new uDynCellData { Mc = "安全文明施工费", Value = "5" });
+            (unit.TableByName("GFB") as uFyDataTbl).Exts.Add(new uDynCellData { Mc = "规费合计", Value = "" });
+            CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表");
+            uFyDataTbl totals = CheckProjects.AddTable<uFyDataTbl>(sj[0] as uDataDoc, "GCHZB", "工程汇总");
+            CheckProjects.AddFy(totals, "分部分项清单合计", "", 125);
+            CheckProjects.AddFy(totals, "其中安全文明施工费合计", "", 5);
+            CheckProjects.AddFy(totals, "评标价", "", -5); // no 工程费 (1001): 0 - 安全文明施工费 5
+            Assert.Equal(0, CheckProjects.Check(Check(4, sj), 9, 902).ErrorSl);
         }
 
         /// <summary>SY keeps only groups 1 and 9, and under them 105, 108 and 901, for 投标报价.</summary>

@@ -124,6 +124,38 @@ namespace CostStandardMgr.Tests
                 Assert.Equal("规费[1008]费率有不一致的情况", (check.Childs[0] as uCheckResultData).XmName);
         }
 
+        /// <summary>
+        /// SC 902: a root (ZGC) over a single project (DXGC) with unit 1 (工程费 and JJB Hj 0.1), then
+        /// unit 2 (0.2, CSB1 安全文明施工费 0.05, an empty GFB 规费合计) right under the root. The single
+        /// project sums its own unit only, and the root's sums 0.1 + 0.2 match 0.3 to the cent.
+        /// </summary>
+        [Theory]
+        [InlineData(0.3, 0)]
+        [InlineData(0.4, 1)]
+        public void ScProjectTotals_AreComparedWithTheirOwnUnits(double rootTotal, int findings)
+        {
+            uSjDataDoc sj = CheckProjects.Project("4");
+            uFyDataTbl rootTotals = CheckProjects.AddTable<uFyDataTbl>(CheckProjects.AddDoc(sj, "建设项目", "ZGC"), "GCHZB", "工程汇总");
+            CheckProjects.AddFy(rootTotals, "工程费合计", "", rootTotal);
+            CheckProjects.AddFy(rootTotals, "分部分项清单合计", "", 0.3);
+            CheckProjects.AddFy(rootTotals, "其中安全文明施工费合计", "", 0.05);
+            CheckProjects.AddFy(rootTotals, "评标价", "", 0.15); // unit 2: 工程费 0.2 - 安全文明施工费 0.05
+            uFyDataTbl singleTotals = CheckProjects.AddTable<uFyDataTbl>(CheckProjects.AddDoc(sj, "单项工程", "DXGC", 2), "GCHZB", "工程汇总");
+            CheckProjects.AddFy(singleTotals, "工程费合计", "", 0.1);
+            CheckProjects.AddFy(singleTotals, "分部分项清单合计", "", 0.1);
+            for (int i = 1; i <= 2; i++)
+            {
+                uDataDoc unit = CheckProjects.AddDoc(sj, "单位工程" + i, "DWGC", 4 - i);
+                CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表");
+                CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(unit, "GCHZB", "工程汇总"), "工程费", "1001", i / 10.0);
+                CheckProjects.AddTable<uQDDeDataTbl>(unit, "JJB", "分部分项清单").Hj = i / 10.0;
+            }
+            CheckProjects.AddTable<uQDDeDataTbl>(sj[3] as uDataDoc, "CSB1", "总价措施").Exts.Add(new uDynCellData { Mc = "安全文明施工费", Value = "0.05" });
+            CheckProjects.AddTable<uFyDataTbl>(sj[3] as uDataDoc, "GFB", "规费税金").Exts.Add(new uDynCellData { Mc = "规费合计", Value = "" });
+
+            Assert.Equal(findings, CheckProjects.Check(Run("CheckFormatData", sj, 0), 9, 902).ErrorSl);
+        }
+
         [Fact]
         public void SetFileThatIsNotXml_GivesCheckersError()
         {
