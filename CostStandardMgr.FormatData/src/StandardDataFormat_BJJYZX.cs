@@ -317,7 +317,7 @@ namespace CostStandardMgr.FormatData
             // a missing category leaves no row rather than a zero row.
             AppendFyhzbRecByXPath(node, "费用表/项目费用子目[@费用类别='分部分项工程费']", "分部分项清单合计", tb);
             AppendFyhzbRecByXPath(node, "费用表/项目费用子目[@费用类别='措施项目费']", "措施项目合计", tb);
-            AppendFyhzbRecByXPath(node, "费用表/项目费用子目[@费用类别='总价措施目费']", "总价措施项目合计", tb);
+            AppendFyhzbRecByXPath(node, "费用表/项目费用子目[@费用类别='总价措施项目费']", "总价措施项目合计", tb);
             AppendFyhzbRecByXPath(node, "费用表/项目费用子目[@费用类别='单价措施项目费']", "单价措施项目合计", tb);
             AppendFyhzbRecByXPath(node, "费用表/项目费用子目[@费用类别='安全文明施工费']", "其中安全文明施工费合计", tb);
             AppendFyhzbRecByXPath(node, "费用表/项目费用子目[@费用类别='其他项目费']", "其他项目清单合计", tb);

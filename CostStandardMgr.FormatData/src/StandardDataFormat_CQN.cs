@@ -500,9 +500,9 @@ namespace CostStandardMgr.FormatData
             rec.IsZy = GetAttributeBoolean(node, "主要清单标志");
             rec.ExtB1 = GetAttributeBoolean(node, "暂估清单标志");
             rec.Zgxj = GetAttributeDouble(node, "最高限价");
-            // Sjlx holds the raw 文件类型 text. When it equals "3" and there is no 最高限价 or it is 0,
-            // the comprehensive unit price is used, for example Dj 125.5 gives Zgxj 125.5.
-            if (_sjdoc.Sjlx == "3")
+            // Sjlx holds the raw 文件类型 text. In a 控制价 file with no 最高限价 or 0, the comprehensive
+            // unit price is used, for example Dj 125.5 gives Zgxj 125.5.
+            if (_sjdoc.Sjlx == "控制价")
             {
                 if (rec.Zgxj == 0) rec.Zgxj = rec.Dj;
             }

@@ -28,7 +28,7 @@ namespace CostStandardMgr.FormatData
                 // The project ID is the MD5 of the whole file, so importing the same file twice
                 // gives the same PrjID.
                 var sMd5 = StandardDataFormatBase.GetMD5HashFromFile(fn);
-                ZipStorageFile stg = new ZipStorageFile();
+                using ZipStorageFile stg = new ZipStorageFile();
                 stg.Open(fn, StorageFileMode.Open);
                 string project;
                 project = "Projects.xml";

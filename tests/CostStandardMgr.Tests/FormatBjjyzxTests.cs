@@ -38,6 +38,9 @@ namespace CostStandardMgr.Tests
             XmlNode fee = doc.SelectSingleNode("//FTable[@TableName='FYB']/Item[@FyVar='FBFXF']");
             Assert.NotNull(fee);
             Assert.Equal(2346, TestData.Num(fee, "@Je"), 6);
+
+            // The 总工程 fee table's rows by category, in the system summary
+            Assert.Equal(120, TestData.Num(doc, "//FTable[@TableName='SYSGCHZB']/Item[@Name='总价措施项目合计']/@Je"), 6);
         }
 
         [Fact]

@@ -45,6 +45,7 @@ namespace CostStandardMgr.Tests
                 Assert.Equal(1865, TestData.Num(doc, "//FTable[@TableName='GCHZB']/Item[@Name='控制总价']/@Je"));
             XmlNode unit = doc.SelectSingleNode("//Item[@GcTag='DWGC' and @DocName='土建工程']");
             XmlNodeList bills = AssertUnit(unit);
+            Assert.Equal(12.5, TestData.Num(bills[0], "@Zgxj")); // a 控制价 file without 最高限价 takes the unit price
             Assert.Null(bills[0].SelectSingleNode("Childs"));
             XmlNode quota = unit.SelectSingleNode(".//FTable[@TableName='JJB']/Item[@Qdtype='3']");
             Assert.Equal("(1)", ((XmlElement)quota).GetAttribute("Xh"));
