@@ -314,16 +314,16 @@ namespace CostStandardMgr.CheckData
         }
 
         /// <summary>
-        /// Reads the first document with an XMXX table. The tenderee check runs for tender-related
-        /// stages; the bidder check runs for bid quotations only, in addition to the tenderee
-        /// check.
+        /// Reads the first document with a ZGCXX table, where the reader puts the tender parties.
+        /// The tenderee check runs for tender-related stages; the bidder check runs for bid
+        /// quotations only, in addition to the tenderee check.
         /// </summary>
         private void CheckFormatData_Gcxx(uCheckTypeData checkType)
         {
-            uDataDoc doc = _SjData.Cast<uDataDoc>().FirstOrDefault(x => x.TableExists("XMXX"));
+            uDataDoc doc = _SjData.Cast<uDataDoc>().FirstOrDefault(x => x.TableExists("ZGCXX"));
             if (doc != null)
             {
-                uPrjInfoTbl tbl = doc.TableByName("XMXX") as uPrjInfoTbl;
+                uPrjInfoTbl tbl = doc.TableByName("ZGCXX") as uPrjInfoTbl;
                 uCheckResultData xmResult;
 
                 if (new string[] { "招标控制价", "招标工程量清单", "投标报价" }.Contains(this._CalcType))

@@ -171,7 +171,7 @@ namespace CostStandardMgr.CheckData
                             // Rows are scanned from the 投标信息 row onward. A matching name adds this
                             // unit's FYB amount once for every row carrying that name, so a
                             // repeated name counts the unit twice.
-                            for (int i = l_PrjInfoTbl.IndexOf(l_TbxxData); i < l_PrjInfoTbl.Count - 1; i++)
+                            for (int i = l_PrjInfoTbl.IndexOf(l_TbxxData); i < l_PrjInfoTbl.Count; i++)
                             {
                                 uPrjInfoData l_PrjInfoData = l_PrjInfoTbl[i] as uPrjInfoData;
                                 if (l_PrjInfoData.Mc == "金额")
@@ -215,12 +215,12 @@ namespace CostStandardMgr.CheckData
                         // only with its own units.
                         double DxJe = 0, DxJe800 = 0, DxJe900 = 0, DxJeAqwmsgf = 0;
                         l_FyXmData = CheckDataExists(_CheckResultList, 902, checkType);
-                        // A single project owns the DWGC documents that follow it, up to the next
-                        // DXGC. A ZGC document in between is skipped, not treated as a boundary.
+                        // A single project owns the DWGC documents below it that follow it, up to
+                        // the next document at its own depth or above.
                         for (int iDxGc = ixm + 1; iDxGc < this._SjData.Count; iDxGc++)
                         {
                             uDataDoc l_Doc2 = this._SjData[iDxGc] as uDataDoc;
-                            if (l_Doc2.GcTag == "DWGC")
+                            if (l_Doc2.GcTag == "DWGC" && l_Doc2.Deep > l_Doc.Deep)
                             {
                                 // Sums are gathered only for names that appear in this DXGC's own
                                 // Exts cells. A name that occurs twice adds each unit twice.
@@ -244,7 +244,7 @@ namespace CostStandardMgr.CheckData
                                     }
                                 }
                             }
-                            else if (l_Doc2.GcTag == "DXGC")
+                            else if (l_Doc2.Deep <= l_Doc.Deep)
                             {
                                 break;
                             }
@@ -278,7 +278,7 @@ namespace CostStandardMgr.CheckData
                 {
                     // This uses the same row range as the accumulation loop above, so each
                     // compared name matches the total gathered for it.
-                    for (int i = l_PrjInfoTbl.IndexOf(l_TbxxData); i < l_PrjInfoTbl.Count - 1; i++)
+                    for (int i = l_PrjInfoTbl.IndexOf(l_TbxxData); i < l_PrjInfoTbl.Count; i++)
                     {
                         uPrjInfoData l_PrjInfoData = l_PrjInfoTbl[i] as uPrjInfoData;
                         if (l_PrjInfoData.Mc == "金额")

@@ -898,24 +898,24 @@ namespace CostStandardMgr.CheckData
                         // Unit projects give the same fee totals from separate tables. For
                         // example, the sub-item total is JJB's Hj and the total-price measures are
                         // CSB1's Hj.
-                        Hzje[0] += GetFybJeByFylb(doc, "GCHZB", "1001");
+                        Hzje[0] += GetFybJeByFylb(doc, "FYB", "1001");
                         Hzje[1] += GetFybJeByTblHj(doc, "JJB");
                         Hzje[2] += GetFybJeByTblHj(doc, "CSB2");
                         Hzje[3] += GetFybJeByTblHj(doc, "CSB1");
                         Hzje[4] += GetFybJeByTblHjAttr(doc, "CSB1", "安全文明施工费");
-                        Hzje[5] += GetFybJeByFylb(doc, "GCHZB", "3001");
+                        Hzje[5] += GetFybJeByFylb(doc, "FYB", "3001");
                         Hzje[6] += GetFybJeByTblHj(doc, "ZLJE");
                         Hzje[7] += GetFybJeByTblHj(doc, "ZYZG");
                         Hzje[8] += GetFybJeByTblHj(doc, "LXXM");
                         Hzje[9] += GetFybJeByTblHj(doc, "ZCBFWF");
                         Hzje[10] += GetFybJeByTblHjAttr(doc, "GFB", "规费合计");
                         Hzje[11] += GetFybJeByTblHjAttr(doc, "GFB", "税金合计");
-                        Hzje[12] += GetFybJeByFylb(doc, "GCHZB", "100104");
+                        Hzje[12] += GetFybJeByFylb(doc, "FYB", "100104");
                         // The bid price (评标价) is derived, not read. It is the engineering fee 1001
                         // minus 100104, the safety fee, the specialist provisional sum, the
                         // provisional amount and the statutory fees. For example, 1000 - 50 - 30 -
                         // 100 - 80 - 40 = 700.
-                        Hzje[13] += GetFybJeByFylb(doc, "GCHZB", "1001") - GetFybJeByFylb(doc, "GCHZB", "100104") - GetFybJeByTblHjAttr(doc, "CSB1", "安全文明施工费") - GetFybJeByTblHj(doc, "ZYZG") - GetFybJeByTblHj(doc, "ZLJE") - GetFybJeByTblHjAttr(doc, "GFB", "规费合计");
+                        Hzje[13] += GetFybJeByFylb(doc, "FYB", "1001") - GetFybJeByFylb(doc, "FYB", "100104") - GetFybJeByTblHjAttr(doc, "CSB1", "安全文明施工费") - GetFybJeByTblHj(doc, "ZYZG") - GetFybJeByTblHj(doc, "ZLJE") - GetFybJeByTblHjAttr(doc, "GFB", "规费合计");
                     }
                 }
             }
@@ -968,19 +968,19 @@ namespace CostStandardMgr.CheckData
                 var doc = _SjData[i] as uDataDoc;
                 if (doc.Deep > DxDoc.Deep && doc.TableExists("FYB") == true && doc.GcTag == "DWGC")
                 {
-                    Hzje[0] += GetFybJeByFylb(doc, "GCHZB", "1001");
+                    Hzje[0] += GetFybJeByFylb(doc, "FYB", "1001");
                     Hzje[1] += GetFybJeByTblHj(doc, "JJB");
                     Hzje[2] += GetFybJeByTblHj(doc, "CSB2");
                     Hzje[3] += GetFybJeByTblHj(doc, "CSB1");
                     Hzje[4] += GetFybJeByTblHjAttr(doc, "CSB1", "安全文明施工费");
-                    Hzje[5] += GetFybJeByFylb(doc, "GCHZB", "3001");
+                    Hzje[5] += GetFybJeByFylb(doc, "FYB", "3001");
                     Hzje[6] += GetFybJeByTblHj(doc, "ZLJE");
                     Hzje[7] += GetFybJeByTblHj(doc, "ZYZG");
                     Hzje[8] += GetFybJeByTblHj(doc, "LXXM");
                     Hzje[9] += GetFybJeByTblHj(doc, "ZCBFWF");
                     Hzje[10] += GetFybJeByTblHjAttr(doc, "GFB", "规费合计");
                     Hzje[11] += GetFybJeByTblHjAttr(doc, "GFB", "税金合计");
-                    Hzje[12] += GetFybJeByFylb(doc, "GCHZB", "100104");
+                    Hzje[12] += GetFybJeByFylb(doc, "FYB", "100104");
                 }
                 else if (doc.Deep <= DxDoc.Deep)
                 {

@@ -796,24 +796,24 @@ namespace CostStandardMgr.CheckData
                     }
                     else if (rec.TableExists("FYB") && rec.GcTag == "DWGC")
                     {
-                        TotalValue[0] += GetFybJeByFylb(rec, "GCHZB", "1001");
+                        TotalValue[0] += GetFybJeByFylb(rec, "FYB", "1001");
                         TotalValue[1] += GetFybJeByTblHj(rec, "JJB");
                         TotalValue[2] += GetFybJeByTblHj(rec, "CSB2");
                         TotalValue[3] += GetFybJeByTblHj(rec, "CSB1");
                         TotalValue[4] += GetFybJeByTblHjAttr(rec, "CSB1", "安全文明施工费");
-                        TotalValue[5] += GetFybJeByFylb(rec, "GCHZB", "3001");
+                        TotalValue[5] += GetFybJeByFylb(rec, "FYB", "3001");
                         TotalValue[6] += GetFybJeByTblHj(rec, "ZLJE");
                         TotalValue[7] += GetFybJeByTblHj(rec, "ZYZG");
                         TotalValue[8] += GetFybJeByTblHj(rec, "LXXM");
                         TotalValue[9] += GetFybJeByTblHj(rec, "ZCBFWF");
                         TotalValue[10] += GetFybJeByTblHjAttr(rec, "GFB", "规费合计");
                         TotalValue[11] += GetFybJeByTblHjAttr(rec, "GFB", "税金合计");
-                        TotalValue[12] += GetFybJeByFylb(rec, "GCHZB", "100104");
+                        TotalValue[12] += GetFybJeByFylb(rec, "FYB", "100104");
                         // The bid-evaluation price is the project fee minus the award
                         // compensation, safety and civilised construction fee, specialty
                         // provisional estimate, provisional sum and statutory fees. For example,
                         // 1000 - 10 - 30 - 50 - 20 - 40 = 850.
-                        TotalValue[13] += GetFybJeByFylb(rec, "GCHZB", "1001") - GetFybJeByFylb(rec, "GCHZB", "100104") - GetFybJeByTblHjAttr(rec, "CSB1", "安全文明施工费") - GetFybJeByTblHj(rec, "ZYZG") - GetFybJeByTblHj(rec, "ZLJE") - GetFybJeByTblHjAttr(rec, "GFB", "规费合计");
+                        TotalValue[13] += GetFybJeByFylb(rec, "FYB", "1001") - GetFybJeByFylb(rec, "FYB", "100104") - GetFybJeByTblHjAttr(rec, "CSB1", "安全文明施工费") - GetFybJeByTblHj(rec, "ZYZG") - GetFybJeByTblHj(rec, "ZLJE") - GetFybJeByTblHjAttr(rec, "GFB", "规费合计");
                     }
                 }
             }
@@ -861,19 +861,19 @@ namespace CostStandardMgr.CheckData
                 uDataDoc rec = _SjData[i] as uDataDoc;
                 if (rec.TableExists("FYB") && rec.GcTag == "DWGC")
                 {
-                    TotalValue[0] += GetFybJeByFylb(rec, "GCHZB", "1001");
+                    TotalValue[0] += GetFybJeByFylb(rec, "FYB", "1001");
                     TotalValue[1] += GetFybJeByTblHj(rec, "JJB");
                     TotalValue[2] += GetFybJeByTblHj(rec, "CSB2");
                     TotalValue[3] += GetFybJeByTblHj(rec, "CSB1");
                     TotalValue[4] += GetFybJeByTblHjAttr(rec, "CSB1", "安全文明施工费");
-                    TotalValue[5] += GetFybJeByFylb(rec, "GCHZB", "3001");
+                    TotalValue[5] += GetFybJeByFylb(rec, "FYB", "3001");
                     TotalValue[6] += GetFybJeByTblHj(rec, "ZLJE");
                     TotalValue[7] += GetFybJeByTblHj(rec, "ZYZG");
                     TotalValue[8] += GetFybJeByTblHj(rec, "LXXM");
                     TotalValue[9] += GetFybJeByTblHj(rec, "ZCBFWF");
                     TotalValue[10] += GetFybJeByTblHjAttr(rec, "GFB", "规费合计");
                     TotalValue[11] += GetFybJeByTblHjAttr(rec, "GFB", "税金合计");
-                    TotalValue[12] += GetFybJeByFylb(rec, "GCHZB", "100104");
+                    TotalValue[12] += GetFybJeByFylb(rec, "FYB", "100104");
                 }
                 else if (rec.Deep <= DxDoc.Deep)
                     break;

@@ -18,7 +18,7 @@ namespace CostStandardMgr.Tests
         [InlineData(1, "11:1101:1 10:1004:1")]           // HN: tax rate 10, ID1 "a;b"
         [InlineData(3, "11:1101:1 1:10501:1")]           // CQ: no 计税方法, no price limit
         [InlineData(4, "11:1101:1 14:1401:1 16:1601:1")] // SY: tax rate 3, parameter "0", empty JJB
-        [InlineData(5, "11:1101:1 10:1003:1")]           // BJ: TaxModel "3", unknown location code
+        [InlineData(5, "11:1101:1 10:1003:1 10:1001:1")] // BJ: TaxModel "3", unknown location code, no tenderee
         public void RegionalCheck_ReportsTheRegionsFaults_AndPassesASoundProject(int type, string findings)
         {
             uCheckResultList sound = Check(type, Project(type, false));
@@ -63,21 +63,28 @@ namespace CostStandardMgr.Tests
             Assert.Equal(findings, CheckProjects.Check(Check(type, sj), 11, 1101).ErrorSl);
         }
 
-        /// <summary>CQ tender, 902: a single project (DXGC) whose 金额 cell is empty is compared as 0 with its unit's total.</summary>
+        /// <summary>CQ tender, 902: a single project (DXGC, 金额 100, 规费 empty) over unit 1 (100), then unit 2
+        /// (50) right under the root. The single project sums its own unit only; the project's empty 金额,
+        /// the last XMXX row, is compared as 0 with all units (150): one finding.</summary>
         [Fact]
-        public void CqTender_EmptySingleProjectAmount_IsAMismatch()
+        public void CqTender_SingleProjectAndProjectAmounts_AreComparedWithTheirUnits()
         {
             uSjDataDoc sj = CheckProjects.Project("投标");
-            Info(CheckProjects.AddDoc(sj, "建设项目", "ZGC"), "XMXX", "项目名称", "建设项目");
-            Cell(CheckProjects.AddDoc(sj, "单项工程1", "DXGC", 2), "金额", "");
-            uDataDoc unit = CheckProjects.AddDoc(sj, "单位工程1", "DWGC", 3);
-            CheckProjects.AddTable<uQDDeDataTbl>(unit, "CSB1", "组织措施");
-            CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表"), "工程造价", "1", 100);
+            Info(CheckProjects.AddDoc(sj, "建设项目", "ZGC"), "XMXX", "投标信息", "", "金额", "");
+            uDataDoc single = CheckProjects.AddDoc(sj, "单项工程1", "DXGC", 2);
+            Cell(single, "金额", "100");
+            Cell(single, "规费", "");
+            for (int i = 1; i <= 2; i++)
+            {
+                uDataDoc unit = CheckProjects.AddDoc(sj, "单位工程" + i, "DWGC", 4 - i);
+                CheckProjects.AddTable<uQDDeDataTbl>(unit, "CSB1", "组织措施");
+                CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表"), "工程造价", "1", 150 - 50 * i);
+            }
             Assert.Equal(1, CheckProjects.Check(Check(3, sj), 9, 902).ErrorSl);
         }
 
-        /// <summary>SY 902 for 招标控制价: the root's totals are its unit's JJB Hj and CSB1 安全文明施工费; an
-        /// empty GFB 规费合计 counts as 0.</summary>
+        /// <summary>SY 902 for 招标控制价: the root's totals are its unit's FYB 1001, JJB Hj and CSB1
+        /// 安全文明施工费; an empty GFB 规费合计 counts as 0.</summary>
         [Fact]
         public void SyControlPrice_RootTotalsAreTheUnitsTableTotals()
         {
@@ -86,11 +93,12 @@ namespace CostStandardMgr.Tests
             (unit.TableByName("JJB") as uQDDeDataTbl).Hj = 125;
             CheckProjects.AddTable<uQDDeDataTbl>(unit, "CSB1", "总价措施").Exts.Add(new uDynCellData { Mc = "安全文明施工费", Value = "5" });
             (unit.TableByName("GFB") as uFyDataTbl).Exts.Add(new uDynCellData { Mc = "规费合计", Value = "" });
-            CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表");
+            CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表"), "工程造价", "1001", 150);
             uFyDataTbl totals = CheckProjects.AddTable<uFyDataTbl>(sj[0] as uDataDoc, "GCHZB", "工程汇总");
+            CheckProjects.AddFy(totals, "工程费合计", "", 150);
             CheckProjects.AddFy(totals, "分部分项清单合计", "", 125);
             CheckProjects.AddFy(totals, "其中安全文明施工费合计", "", 5);
-            CheckProjects.AddFy(totals, "评标价", "", -5); // no 工程费 (1001): 0 - 安全文明施工费 5
+            CheckProjects.AddFy(totals, "评标价", "", 145); // 工程费 150 - 安全文明施工费 5
             Assert.Equal(0, CheckProjects.Check(Check(4, sj), 9, 902).ErrorSl);
         }
 
@@ -125,7 +133,7 @@ namespace CostStandardMgr.Tests
                 case 4: // Sjlx 2 = 施工图预算
                     return faulty ? Sy("2", 3, null, "计税方式", "9", "暂估价上限", "0") : Sy("2", 9, 12.5, "计税方式", "9");
                 default: // 5, Sjlx 4 = 招标控制价
-                    return faulty ? Bj("3", 9, "999999") : Bj("0", 9, "110101");
+                    return faulty ? Bj("3", 9, "999999", "") : Bj("0", 9, "110101");
             }
         }
 
@@ -141,12 +149,12 @@ namespace CostStandardMgr.Tests
             return sj;
         }
 
-        /// <summary>BJ: a unit with ZGCXX {ProjectAddressCode}, DWGCXX {TaxModel} and FYB {1011 at the rate, Jss 费率}.</summary>
-        private static uSjDataDoc Bj(string taxModel, double rate, string addressCode)
+        /// <summary>BJ: a unit with ZGCXX {ProjectAddressCode, TendereeInfo, Tenderee}, DWGCXX {TaxModel} and FYB {1011 at the rate, Jss 费率}.</summary>
+        private static uSjDataDoc Bj(string taxModel, double rate, string addressCode, string tenderee = "某招标人")
         {
             uSjDataDoc sj = CheckProjects.Project("4");
             uDataDoc doc = CheckProjects.AddDoc(sj, "单位工程1");
-            Info(doc, "ZGCXX", "ProjectAddressCode", addressCode);
+            Info(doc, "ZGCXX", "ProjectAddressCode", addressCode, "TendereeInfo", "", "Tenderee", tenderee);
             Info(doc, "DWGCXX", "TaxModel", taxModel);
             CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(doc, "FYB", "单位工程费汇总表"), "增值税", "1011", 90, "费率").Fl = rate;
             return sj;

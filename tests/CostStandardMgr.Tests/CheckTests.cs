@@ -125,7 +125,7 @@ namespace CostStandardMgr.Tests
         }
 
         /// <summary>
-        /// SC 902: a root (ZGC) over a single project (DXGC) with unit 1 (工程费 and JJB Hj 0.1), then
+        /// SC 902: a root (ZGC) over a single project (DXGC) with unit 1 (FYB 1001 and JJB Hj 0.1), then
         /// unit 2 (0.2, CSB1 安全文明施工费 0.05, an empty GFB 规费合计) right under the root. The single
         /// project sums its own unit only, and the root's sums 0.1 + 0.2 match 0.3 to the cent.
         /// </summary>
@@ -146,8 +146,7 @@ namespace CostStandardMgr.Tests
             for (int i = 1; i <= 2; i++)
             {
                 uDataDoc unit = CheckProjects.AddDoc(sj, "单位工程" + i, "DWGC", 4 - i);
-                CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表");
-                CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(unit, "GCHZB", "工程汇总"), "工程费", "1001", i / 10.0);
+                CheckProjects.AddFy(CheckProjects.AddTable<uFyDataTbl>(unit, "FYB", "单位工程费汇总表"), "工程造价", "1001", i / 10.0);
                 CheckProjects.AddTable<uQDDeDataTbl>(unit, "JJB", "分部分项清单").Hj = i / 10.0;
             }
             CheckProjects.AddTable<uQDDeDataTbl>(sj[3] as uDataDoc, "CSB1", "总价措施").Exts.Add(new uDynCellData { Mc = "安全文明施工费", Value = "0.05" });
