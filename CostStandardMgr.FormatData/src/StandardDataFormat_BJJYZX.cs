@@ -1236,6 +1236,7 @@ namespace CostStandardMgr.FormatData
             {
                 XmlElement ele =(XmlElement) xx;
                 uFyData rec = new uFyData();
+                if (pRec != null) rec.Deep = pRec.Deep + 1;
                 rec.Xh = ele.GetAttribute("序号");
                 rec.Name = ele.GetAttribute("项目名称");
                 rec.Gcl = GetAttributeDouble(ele, "项目价值");

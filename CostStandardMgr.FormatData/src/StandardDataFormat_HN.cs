@@ -389,8 +389,8 @@ namespace CostStandardMgr.FormatData
                 rec.Dw = xe.GetAttribute("Unit");
                 rec.Sl = GetAttributeDouble(xe, "Quantity");
                 rec.Fxxs = GetAttributeDouble(xe, "ProviderRate");
-                rec.Ysj = GetAttributeDouble(xe, "ReferencePrice");
-                rec.Dej = GetAttributeDouble(xe, "BidPrice");
+                rec.Dej = GetAttributeDouble(xe, "ReferencePrice");
+                rec.Ysj = GetAttributeDouble(xe, "BidPrice");
                 rec.Qrdj = GetAttributeDouble(xe, "ConfirmPrice");
                 rec.Bz = xe.GetAttribute("Remark");
                 tbl.Add(rec);
@@ -1680,7 +1680,7 @@ namespace CostStandardMgr.FormatData
                 rec.Qrdj = GetAttributeDouble(xe, "ResClassValue");
                 rec.Sl = GetAttributeDouble(xe, "Quantity");
                 rec.Hj = GetAttributeDouble(xe, "Total");
-                rec.ShuiLv = GetAttributeDouble(xe, "ProviderRate");
+                rec.Fxxs = GetAttributeDouble(xe, "ProviderRate");
                 rec.Dej = GetAttributeDouble(xe, "ProviderBase");
                 rec.Ext1 = xe.GetAttribute("Delivery");
                 rec.Ext2 = xe.GetAttribute("DeliPlace");

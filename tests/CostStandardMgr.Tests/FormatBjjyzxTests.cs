@@ -39,6 +39,10 @@ namespace CostStandardMgr.Tests
             Assert.NotNull(fee);
             Assert.Equal(2346, TestData.Num(fee, "@Je"), 6);
 
+            // A nested 总承包服务费子目 sits one level below its parent
+            XmlNodeList services = doc.SelectNodes("//FTable[@TableName='ZCBFWF']/Item");
+            Assert.Equal(new[] { "1", "2" }, new[] { services[0].Attributes["Deep"].Value, services[1].Attributes["Deep"].Value });
+
             // The 总工程 fee table's rows by category, in the system summary
             Assert.Equal(120, TestData.Num(doc, "//FTable[@TableName='SYSGCHZB']/Item[@Name='总价措施项目合计']/@Je"), 6);
         }

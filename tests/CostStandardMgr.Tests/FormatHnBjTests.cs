@@ -30,6 +30,19 @@ namespace CostStandardMgr.Tests
             Assert.Equal(1234.56, TestData.Num(doc, "//FTable[@TableName='FYB']/Item[@Name='分部分项工程费']/@Je"));
         }
 
+        /// <summary>HN material tables: a CostDataItem's ReferencePrice is the base price (Dej) and BidPrice the
+        /// price (Ysj), as BJ and CQ read them; a SpecifyMaterialItem's ProviderRate is the risk rate (Fxxs).</summary>
+        [Fact]
+        public void Henan_MaterialPricesAndRatesGoToTheirFields()
+        {
+            XmlDocument doc = Format("HN", 1);
+
+            XmlNode item = doc.SelectSingleNode("//FTable[@TableName='CBRCLSB_ZJXXCEF']/Item[@Dm='C001']");
+            Assert.Equal(400, TestData.Num(item, "@Dej"));
+            Assert.Equal(450, TestData.Num(item, "@Ysj"));
+            Assert.Equal(5, TestData.Num(doc, "//FTable[@TableName='PSCLSBHZB']/Item[@Dm='Z001']/@Fxxs"));
+        }
+
         /// <summary>BillTable/Costs adds a first row (Qdtype 5) whose Hj is the FYB row of category 100201;
         /// the bill rows go one level deeper and are renumbered 1, (1), 2.</summary>
         [Theory]
